@@ -1,0 +1,29 @@
+using Qualelio.Client.BatchProcess.PdfMerge.ViewModels;
+using Qualelio.Client.BatchProcess.Services;
+using Qualelio.Client.Common.Wpf.Commands;
+
+namespace Qualelio.Client.BatchProcess.PdfMerge.Commands
+{
+    public class ApplyOptionCommand : BaseCommand
+    {
+        private readonly IOptionService _optionsService;
+
+        public ApplyOptionCommand(IOptionService optionsService)
+        {
+            _optionsService = optionsService;
+        }
+
+        public override void Execute(object parameter)
+        {
+            if (parameter is OptionViewModel viewModel)
+            {
+                ExecuteInternal(viewModel);
+            }
+        }
+
+        private void ExecuteInternal(OptionViewModel viewModel)
+        {
+            _optionsService.SetLocalStorageRoot(viewModel.LocalDataPath);
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Qualelio.Client.BatchProcess.PdfMerge.TextConstants.Action
+{
+    internal static class Publish
+    {
+        public const string Cancel = "app.msg.publish.action.publish.conf.cancel";
+    }
+}

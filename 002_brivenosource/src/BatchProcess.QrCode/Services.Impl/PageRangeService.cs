@@ -1,0 +1,72 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Qualelio.Client.BatchProcess.QrCode.Services.Impl
+{
+    internal class PageRangeService : IPageRangeService
+    {
+        private static Char[] PageRangeSeparator = new Char[] { ';', ',' };
+        private static Char[] RangeSeparator = new Char[] { '-' };
+
+        public IList<Int32[]> Parse(String listRangeStr)
+        {
+            if (string.IsNullOrEmpty(listRangeStr))
+            {
+                return new List<Int32[]>(0);
+            }
+
+            String[] listRanges = listRangeStr.Split(PageRangeSeparator, StringSplitOptions.RemoveEmptyEntries);
+            var result = new List<Int32[]>();
+            foreach (string rangeStr in listRanges)
+            {
+                Int32[] range = ParseRange(rangeStr);
+                if (range != null)
+                {
+                    result.Add(range);
+                }
+            }
+
+            return result;
+        }
+
+        private Int32[] ParseRange(String rangeStr)
+        {
+            string[] listRangeMinMax = rangeStr.Split(RangeSeparator, StringSplitOptions.RemoveEmptyEntries);
+            Int32 val0, val1;
+            if (listRangeMinMax.Length == 1)
+            {
+                String valStr = listRangeMinMax[0];
+                if (!String.IsNullOrWhiteSpace(valStr) && Int32.TryParse(valStr.Trim(), out val0))
+                {
+                    return new Int32[] { val0, val0 };
+                }
+            }
+            if (listRangeMinMax.Length == 2)
+            {
+                String valMin = listRangeMinMax[0];
+                String valMax = listRangeMinMax[1];
+                if (!String.IsNullOrWhiteSpace(valMin)
+                    && !String.IsNullOrWhiteSpace(valMax)
+                    && Int32.TryParse(valMin.Trim(), out val0)
+                     && Int32.TryParse(valMax.Trim(), out val1))
+                {
+                    return new Int32[] { val0, val1 };
+                }
+            }
+
+            return null;
+        }
+
+        public Boolean IsPageInRange(IList<Int32[]> listRange, Int32 listNum)
+        {
+            //means no list range
+            if (listRange == null || listRange.Count == 0)
+            {
+                return true;
+            }
+            return listRange.Any(r => (listNum >= r[0]) && (listNum <= r[1]));
+
+        }
+    }
+}

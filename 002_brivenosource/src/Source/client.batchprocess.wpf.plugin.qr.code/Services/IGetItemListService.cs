@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+using System.Threading;
+using Qualelio.Client.Common.Entity;
+
+namespace Qualelio.Client.BatchProcess.QrCode.Services {
+    public interface IGetItemListService {
+        void Process(IList<ILibraryItem> itemList, CancellationToken token);
+    }
+}

@@ -1,0 +1,31 @@
+namespace Qualelio.Client.BatchProcess.QrCode.TextConstants.App {
+    internal static class Base {
+        public const string Key = "app.plugin.batchQrCode";
+    }
+
+    internal static class Button {
+        public const string Key = "button";
+
+        public const string Add = Base.Key + "." + Key + ".add";
+
+        public const string Delete = Base.Key + "." + Key + ".delete";
+
+        public const string DeleteAll = Base.Key + "." + Key + ".deleteAll";
+
+        public const string Execute = Base.Key + "." + Key + ".execute";
+
+        public const string Setting = Base.Key + "." + Key + ".setting";
+
+        public const string Ok = Base.Key + "." + Key + ".ok";
+
+        public const string Apply = Base.Key + "." + Key + ".apply";
+
+        public const string Cancel = Base.Key + "." + Key + ".cancel";
+    }
+
+    internal static class Plugin {
+        public const string WindowTitle = Base.Key + ".windowTitle";
+
+        public const string ProcessName = Base.Key + ".processName";
+    }
+}

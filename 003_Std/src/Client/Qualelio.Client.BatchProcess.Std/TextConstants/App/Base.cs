@@ -1,0 +1,5 @@
+namespace Qualelio.Client.BatchProcess.Std.TextConstants.App {
+    internal static class Base {
+        public const string Key = "app.plugin.batchStd";
+    }
+}

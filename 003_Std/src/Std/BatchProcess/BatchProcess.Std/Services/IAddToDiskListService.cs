@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+using System.Threading;
+using Qualelio.Client.Common.Entity;
+
+namespace Qualelio.Client.BatchProcess.Std.Services
+{
+    public interface IAddToDiskListService
+    {
+        void Process(IList<ILibraryItem> itemList, CancellationToken token);
+
+        void ProcessCopy(IList<ILibraryItem> itemList, CancellationToken token);
+    }
+}

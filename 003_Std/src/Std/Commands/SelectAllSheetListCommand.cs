@@ -1,0 +1,36 @@
+using System.Collections.ObjectModel;
+using Qualelio.Client.BatchProcess.Std.ViewModels;
+using Qualelio.Client.Common.Wpf.Commands;
+
+namespace Qualelio.Client.BatchProcess.Std.Commands
+{
+    public class SelectAllSheetListCommand : BaseCommand
+    {
+        public override void Execute(object parameter)
+        {
+            if (parameter is PluginViewModel viewModel)
+            {
+                ExecuteInternal(viewModel);
+            }
+        }
+
+        private void ExecuteInternal(PluginViewModel viewModel)
+        {
+            foreach (var item in viewModel.SelectedItemList)
+            {
+                if (item.SheetList != null)
+                {
+                    SelectSheetList(item.SheetList);
+                }
+            }
+        }
+
+        private void SelectSheetList(ObservableCollection<SheetViewModel> sheetList)
+        {
+            foreach (var i in sheetList)
+            {
+                i.IsSelected = true;
+            }
+        }
+    }
+}
