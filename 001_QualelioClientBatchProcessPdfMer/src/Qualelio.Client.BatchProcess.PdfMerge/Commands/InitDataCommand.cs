@@ -13,6 +13,7 @@ using Qualelio.Client.Common.UI.Entity;
 using Qualelio.Client.Common.UI.UIManager;
 using Qualelio.Client.Common.Util;
 using Qualelio.Client.Common.Wpf.Commands;
+using ICfgService = Qualelio.Client.BatchProcess.PdfMerge.Services.ICfgService;
 
 namespace Qualelio.Client.BatchProcess.PdfMerge.Commands
 {

@@ -19,7 +19,7 @@ namespace Qualelio.Client.BatchProcess.PdfMerge.Services.Impl
                 return LibraryItemStatus.AddErrorPdfCheckOut;
             }
 
-            return LibraryItemStatus.Init;
+            return LibraryItemStatus.Ready;
         }
     }
 }

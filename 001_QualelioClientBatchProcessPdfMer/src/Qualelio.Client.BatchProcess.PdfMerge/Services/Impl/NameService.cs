@@ -28,9 +28,9 @@ namespace Qualelio.Client.BatchProcess.PdfMerge.Services.Impl
             get { return SpringFactoryHelper.GetObject<IItemCalcFieldWebService>(@"ItemCalcFieldService"); }
         }
 
-        private static ICfgService CfgService
+        private static Qualelio.Client.Common.Service.ICfgService CfgService
         {
-            get { return SpringFactoryHelper.GetObject<ICfgService>(@"CfgService"); }
+            get { return SpringFactoryHelper.GetObject<Qualelio.Client.Common.Service.ICfgService>(@"CfgService"); }
         }
 
         public string GetItemName(ILibraryItem item)

@@ -44,7 +44,7 @@ namespace Qualelio.Client.BatchProcess.PdfMerge.Services.Impl
 
             if (String.IsNullOrEmpty(ext) || !String.Equals(ext, ".pdf", StringComparison.OrdinalIgnoreCase))
             {
-                throw new InvalidAddFromQualelioException(InvalidAddFromQualelioException.Reason.ExtensionInvalid);
+                throw new InvalidAddFromQualelioException(InvalidAddFromQualelioException.Reason.UnsupportedExtension);
             }
         }
 
@@ -61,12 +61,12 @@ namespace Qualelio.Client.BatchProcess.PdfMerge.Services.Impl
             if (_destPathService.RootDestFolder == null)
             {
                 throw new BatchProcessManagerStartInvalidException(BatchProcessManagerStartInvalidException.Reason
-                    .NoDestLibraryFolder);
+                    .TargetFolderNotSet);
             }
 
             if (!CheckFolderPermission(_destPathService.RootDestFolder))
             {
-                throw new BatchProcessManagerStartInvalidException(BatchProcessManagerStartInvalidException.Reason.AccessError);
+                throw new BatchProcessManagerStartInvalidException(BatchProcessManagerStartInvalidException.Reason.NoPermissionInTargetFolder);
             }
         }
 
@@ -80,7 +80,7 @@ namespace Qualelio.Client.BatchProcess.PdfMerge.Services.Impl
             if (itemList.Count == 0)
             {
                 throw new BatchProcessManagerStartInvalidException(BatchProcessManagerStartInvalidException.Reason
-                    .NoItems);
+                    .NoLibraryItemInList);
             }
 
             if (!IsItemListStatusValid(itemList))

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.util;
 using Qualelio.Client.Common.Util;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
@@ -50,7 +51,7 @@ namespace Qualelio.Client.BatchProcess.PdfMerge.Services.Impl
             CheckHelper.CheckNull(pathList, nameof(pathList));
             CheckHelper.CheckNull(copy, nameof(copy));
 
-            var bookmarkList = new List<Dictionary<string, object>>();
+            var bookmarkList = new List<INullValueDictionary<string, object>>();
 
             foreach (var file in pathList)
             {
@@ -63,7 +64,7 @@ namespace Qualelio.Client.BatchProcess.PdfMerge.Services.Impl
             }
         }
 
-        private static void AddDocument(string file, PdfCopy copy, List<Dictionary<string, object>> bookmarkList)
+        private static void AddDocument(string file, PdfCopy copy, List<INullValueDictionary<string, object>> bookmarkList)
         {
             CheckHelper.CheckNull(file, nameof(file));
             CheckHelper.CheckNull(copy, nameof(copy));
@@ -82,7 +83,7 @@ namespace Qualelio.Client.BatchProcess.PdfMerge.Services.Impl
             }
         }
 
-        private static void AddDocument(PdfCopy copy, PdfReader reader, List<Dictionary<string, object>> bookmarkList)
+        private static void AddDocument(PdfCopy copy, PdfReader reader, List<INullValueDictionary<string, object>> bookmarkList)
         {
             CheckHelper.CheckNull(copy, nameof(copy));
             CheckHelper.CheckNull(reader, nameof(reader));
@@ -97,7 +98,7 @@ namespace Qualelio.Client.BatchProcess.PdfMerge.Services.Impl
             }
         }
 
-        private static void AddBookmarkList(PdfCopy copy, PdfReader reader, List<Dictionary<string, object>> bookmarkList)
+        private static void AddBookmarkList(PdfCopy copy, PdfReader reader, List<INullValueDictionary<string, object>> bookmarkList)
         {
             var bookmark = SimpleBookmark.GetBookmark(reader);
             if (bookmark == null)
@@ -105,7 +106,7 @@ namespace Qualelio.Client.BatchProcess.PdfMerge.Services.Impl
                 return;
             }
 
-            SimpleBookmark.ShiftPageNumbers(bookmark, copy.PageNumber - 1, null);
+            SimpleBookmark.ShiftPageNumbers(bookmark, copy.CurrentPageNumber - 1, null);
 
             foreach (var current in bookmark)
             {

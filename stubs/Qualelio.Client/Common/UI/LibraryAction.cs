@@ -1,0 +1,45 @@
+// Stand-in for the Qualelio client's library tree dialog: the standard folder dialog opened on the local library root.
+using System.IO;
+using Qualelio.Client.Common.Service;
+using Qualelio.Client.Common.UI.Control;
+using Qualelio.Client.Common.UI.Util;
+
+namespace Qualelio.Client.Common.UI.Control
+{
+    public enum TreeSelectionMode
+    {
+        Folder,
+        File
+    }
+}
+
+namespace Qualelio.Client.Common.UI.Action
+{
+    public interface ILibraryAction
+    {
+        object Get(bool isRootVisible, TreeSelectionMode selectionMode, string actionCode);
+    }
+
+    public class LibraryAction : ILibraryAction
+    {
+        private readonly LibraryStore _libraryStore;
+
+        public LibraryAction(LibraryStore libraryStore)
+        {
+            _libraryStore = libraryStore;
+        }
+
+        public object Get(bool isRootVisible, TreeSelectionMode selectionMode, string actionCode)
+        {
+            string rootPath = _libraryStore.GetRoot() == null ? null : _libraryStore.RootPath;
+            string path = selectionMode == TreeSelectionMode.Folder
+                ? SystemDialogHelper.ShowSelectFolderDialog(actionCode, rootPath)
+                : SystemDialogHelper.ShowOpenFileDialogAsSingle(actionCode, string.Empty, rootPath);
+            if (string.IsNullOrEmpty(path) || !Path.GetFullPath(path).StartsWith(rootPath, System.StringComparison.OrdinalIgnoreCase))
+            {
+                return null;
+            }
+            return _libraryStore.Get(_libraryStore.ToServerRelativePath(path));
+        }
+    }
+}
