@@ -35,7 +35,7 @@ namespace Qualelio.Client.BatchProcess.QrCode.Services.Impl
                 return LibraryItemStatus.MissingPropertyValue;
             }
 
-            return LibraryItemStatus.Valid;
+            return LibraryItemStatus.Ready;
         }
     }
 }

@@ -76,7 +76,7 @@ namespace Qualelio.Client.BatchProcess.QrCode.Services.Impl
             
             if (!itemAdded)
             {
-                throw new InvalidAddFromQualelioException(InvalidAddFromQualelioException.Reason.ItemAlreadyImported);
+                throw new InvalidAddFromQualelioException(InvalidAddFromQualelioException.Reason.DuplicateInTarget);
             }
         }
     }

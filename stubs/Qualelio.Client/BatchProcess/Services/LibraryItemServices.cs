@@ -16,6 +16,7 @@ namespace Qualelio.Client.BatchProcess.Services
     public interface IItemParentService
     {
         IList<ILibraryItem> GetParentList(ILibraryItem item);
+        string GetParentServerPath(ILibraryItem item);
     }
 
     public class ItemParentService : IItemParentService
@@ -31,12 +32,18 @@ namespace Qualelio.Client.BatchProcess.Services
         {
             return _libraryStore.GetParentList(item);
         }
+
+        public string GetParentServerPath(ILibraryItem item)
+        {
+            return LibraryStore.GetParentPath(item.ServerRelativePath);
+        }
     }
 
     public interface IAddItemService
     {
         ILibraryFolder AddFolder(ILibraryFolder parent, string localPath, out bool existFolder);
         ILibraryFile AddFile(ILibraryFolder parent, string localPath);
+        ILibraryFile AddFile(ILibraryFolder parent, string localPath, string name);
     }
 
     public class AddItemService : IAddItemService
@@ -55,30 +62,90 @@ namespace Qualelio.Client.BatchProcess.Services
 
         public ILibraryFile AddFile(ILibraryFolder parent, string localPath)
         {
-            return _libraryStore.AddFile(parent, localPath, Path.GetFileName(localPath));
+            return AddFile(parent, localPath, Path.GetFileName(localPath));
+        }
+
+        // A file that exists in the folder is replaced (a new version), unless another user has it checked out or it is read-only.
+        public ILibraryFile AddFile(ILibraryFolder parent, string localPath, string name)
+        {
+            ILibraryItem existItem = _libraryStore.Get(LibraryStore.Combine(parent.ServerRelativePath, name));
+            if (existItem != null)
+            {
+                string checkedOutBy = _libraryStore.GetData(existItem).CheckedOutBy;
+                bool isReadOnly = (File.GetAttributes(_libraryStore.ToLocalPath(existItem.ServerRelativePath)) & FileAttributes.ReadOnly) != 0;
+                if (isReadOnly || (!System.String.IsNullOrEmpty(checkedOutBy) && checkedOutBy != _libraryStore.Settings.UserName))
+                {
+                    throw new BatchProcessManagerDestFileAccessDeniedException(name);
+                }
+            }
+            return _libraryStore.AddFile(parent, localPath, name);
         }
     }
 
     public interface ISetLibraryItemFieldService
     {
         void SetFieldList(ILibraryItem item, IList<ITargetAttr> fieldList, bool isSystemUpdate, bool isKeepVersion = false);
+        void Init(bool isDeferred);
+        void Commit();
     }
 
     public class SetLibraryItemFieldService : ISetLibraryItemFieldService
     {
         private readonly LibraryStore _libraryStore;
+        private readonly List<System.Tuple<ILibraryItem, IList<ITargetAttr>, bool>> _deferredList = new List<System.Tuple<ILibraryItem, IList<ITargetAttr>, bool>>();
+        private bool _isDeferred;
 
         public SetLibraryItemFieldService(LibraryStore libraryStore)
         {
             _libraryStore = libraryStore;
         }
 
+        // Deferred: the values are written to the library by Commit (the items' own value lists change at once).
+        public void Init(bool isDeferred)
+        {
+            _isDeferred = isDeferred;
+            _deferredList.Clear();
+        }
+
+        public void Commit()
+        {
+            foreach (var deferred in _deferredList)
+            {
+                Write(deferred.Item1, deferred.Item2, deferred.Item3);
+            }
+            _deferredList.Clear();
+            _isDeferred = false;
+        }
+
         public void SetFieldList(ILibraryItem item, IList<ITargetAttr> fieldList, bool isSystemUpdate, bool isKeepVersion = false)
+        {
+            if (_isDeferred)
+            {
+                _deferredList.Add(System.Tuple.Create(item, (IList<ITargetAttr>)fieldList.ToList(), isKeepVersion));
+            }
+            else
+            {
+                Write(item, fieldList, isKeepVersion);
+            }
+            foreach (ITargetAttr field in fieldList)
+            {
+                item.FieldValueList[field.Name] = ToFieldValue(field.Value);
+            }
+        }
+
+        private void Write(ILibraryItem item, IList<ITargetAttr> fieldList, bool isKeepVersion)
         {
             _libraryStore.Update(item.ServerRelativePath, data =>
             {
                 foreach (ITargetAttr field in fieldList)
                 {
+                    if (field.Name == ListContentTypeService.ContentTypeIdFieldName)
+                    {
+                        data.ContentTypeId = ToFieldValue(field.Value);
+                        data.ContentType = ListContentTypeService.CreateContentTypeList(_libraryStore)
+                            .FirstOrDefault(contentType => contentType.Id == data.ContentTypeId)?.Name ?? data.ContentType;
+                        continue;
+                    }
                     data.Fields[field.Name] = ToFieldValue(field.Value);
                 }
                 if (!isKeepVersion)
@@ -86,10 +153,6 @@ namespace Qualelio.Client.BatchProcess.Services
                     data.Version++;
                 }
             });
-            foreach (ITargetAttr field in fieldList)
-            {
-                item.FieldValueList[field.Name] = ToFieldValue(field.Value);
-            }
         }
 
         public static string ToFieldValue(object value)

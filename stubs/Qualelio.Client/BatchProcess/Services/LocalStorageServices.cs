@@ -3,6 +3,8 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
+using Qualelio.Client.BatchProcess.Entities;
 using Qualelio.Client.Common.Entity;
 using Qualelio.Client.Common.Service;
 
@@ -12,11 +14,14 @@ namespace Qualelio.Client.BatchProcess.Services
     {
         string Get();
         void InitLocalStorageRootSubFolderPath();
+        string GetForCopy();
+        void InitLocalStorageRootSubFolderPathForCopy();
     }
 
     public class LocalStorageRootPathService : ILocalStorageRootPathService
     {
         private string _subFolderName;
+        private string _subFolderNameForCopy;
 
         public string Get()
         {
@@ -33,17 +38,45 @@ namespace Qualelio.Client.BatchProcess.Services
         {
             _subFolderName = DateTime.Now.ToString("yyyyMMdd-HHmmss-fff", CultureInfo.InvariantCulture);
         }
+
+        // The copy of a run has its own folder beside the run's folder.
+        public string GetForCopy()
+        {
+            if (_subFolderNameForCopy == null)
+            {
+                InitLocalStorageRootSubFolderPathForCopy();
+            }
+            string path = Path.Combine(ClientSettings.Load().LocalStorageRoot, _subFolderNameForCopy);
+            Directory.CreateDirectory(path);
+            return path;
+        }
+
+        public void InitLocalStorageRootSubFolderPathForCopy()
+        {
+            _subFolderNameForCopy = DateTime.Now.ToString("yyyyMMdd-HHmmss-fff", CultureInfo.InvariantCulture) + "-copy";
+        }
     }
 
     public interface IBatchProcessItemLocalPathService
     {
         string Get(ILibraryItem item);
         void Set(ILibraryItem item, string localPath);
+        void Set(ILibraryItem item, LocalFileItem localFileItem);
+        ILibraryItem Find(string localPath);
+        LocalFileItem GetAsLocalFileItem(ILibraryItem item);
+        List<string> GetReferenceRelativeList(ILibraryItem item);
     }
 
     public class BatchProcessItemLocalPathService : IBatchProcessItemLocalPathService
     {
         private readonly Dictionary<Guid, string> _localPathList = new Dictionary<Guid, string>();
+        private readonly Dictionary<Guid, ILibraryItem> _sourceItemList = new Dictionary<Guid, ILibraryItem>();
+        private readonly LibraryStore _libraryStore;
+
+        public BatchProcessItemLocalPathService(LibraryStore libraryStore)
+        {
+            _libraryStore = libraryStore;
+        }
 
         public string Get(ILibraryItem item)
         {
@@ -54,6 +87,47 @@ namespace Qualelio.Client.BatchProcess.Services
         public void Set(ILibraryItem item, string localPath)
         {
             _localPathList[item.UniqueId] = localPath;
+            _sourceItemList[item.UniqueId] = item;
+        }
+
+        // An item made from a local file of the run (an upload): its path is kept, but Find still gives the item the file came from.
+        public void Set(ILibraryItem item, LocalFileItem localFileItem)
+        {
+            _localPathList[item.UniqueId] = localFileItem.LocalPath;
+        }
+
+        public ILibraryItem Find(string localPath)
+        {
+            return _sourceItemList.Values.FirstOrDefault(item => String.Equals(Path.GetFullPath(_localPathList[item.UniqueId]), Path.GetFullPath(localPath),
+                StringComparison.OrdinalIgnoreCase));
+        }
+
+        public LocalFileItem GetAsLocalFileItem(ILibraryItem item)
+        {
+            string localPath = Get(item);
+            return new LocalFileItem { LibraryItem = item, LocalPath = localPath, Name = localPath == null ? null : Path.GetFileName(localPath) };
+        }
+
+        // The item's references in the library, relative to its folder.
+        public List<string> GetReferenceRelativeList(ILibraryItem item)
+        {
+            string folderPath = LibraryStore.GetParentPath(item.ServerRelativePath);
+            return _libraryStore.GetData(item).ReferenceList
+                .Select(path => CreateRelativePath(folderPath, path))
+                .ToList();
+        }
+
+        private static string CreateRelativePath(string folderPath, string path)
+        {
+            var folderPartList = folderPath.Trim('/').Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
+            var partList = path.Trim('/').Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
+            int common = 0;
+            while (common < folderPartList.Length && common < partList.Length
+                && String.Equals(folderPartList[common], partList[common], StringComparison.OrdinalIgnoreCase))
+            {
+                common++;
+            }
+            return String.Join("/", Enumerable.Repeat("..", folderPartList.Length - common).Concat(partList.Skip(common)));
         }
     }
 
@@ -92,6 +166,9 @@ namespace Qualelio.Client.BatchProcess.Services
     {
         string GetLocalStorageRoot();
         void SetLocalStorageRoot(string path);
+        string GetAutoCadPath();
+        string GetLspFilePath();
+        void SetAutoCadSettings(string autoCadPath, string lspFilePath);
     }
 
     public class OptionService : IOptionService
@@ -105,6 +182,24 @@ namespace Qualelio.Client.BatchProcess.Services
         {
             ClientSettings settings = ClientSettings.Load();
             settings.LocalStorageRoot = path;
+            settings.Save();
+        }
+
+        public string GetAutoCadPath()
+        {
+            return ClientSettings.Load().AutoCadPath;
+        }
+
+        public string GetLspFilePath()
+        {
+            return ClientSettings.Load().LspFilePath;
+        }
+
+        public void SetAutoCadSettings(string autoCadPath, string lspFilePath)
+        {
+            ClientSettings settings = ClientSettings.Load();
+            settings.AutoCadPath = autoCadPath;
+            settings.LspFilePath = lspFilePath;
             settings.Save();
         }
     }

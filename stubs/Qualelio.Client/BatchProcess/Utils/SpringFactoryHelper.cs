@@ -34,8 +34,8 @@ namespace Qualelio.Client.BatchProcess.Utils
             {
                 interfaceName = "I" + objectName;
             }
-            Type type = typeof(SpringFactoryHelper).Assembly.GetExportedTypes()
-                .FirstOrDefault(exportedType => exportedType.IsInterface && exportedType.Name == interfaceName);
+            Type type = Common.Autofac.PluginContainerBuilder.GetLoadableTypes(typeof(SpringFactoryHelper).Assembly)
+                .FirstOrDefault(exportedType => exportedType.IsPublic && exportedType.IsInterface && exportedType.Name == interfaceName);
             if (type == null)
             {
                 throw new ArgumentException("Unknown Spring object: " + objectName, nameof(objectName));

@@ -14,6 +14,7 @@ namespace Qualelio.Client.BatchProcess.Wpf.Services
     public interface IProgressActionService
     {
         Task Process(Window parentWindow, IReadOnlyList<KeyValuePair<Action, string>> actionList, CancellationTokenSource cancellationTokenSource);
+        Task Rollback(Window parentWindow, IReadOnlyList<KeyValuePair<Action, string>> actionList);
     }
 
     public class ProgressActionService : IProgressActionService
@@ -26,6 +27,12 @@ namespace Qualelio.Client.BatchProcess.Wpf.Services
         }
 
         public CancellationTokenSource Current { get; private set; }
+
+        // The rollback actions run all, with no cancel.
+        public Task Rollback(Window parentWindow, IReadOnlyList<KeyValuePair<Action, string>> actionList)
+        {
+            return Process(parentWindow, actionList, new CancellationTokenSource());
+        }
 
         public async Task Process(Window parentWindow, IReadOnlyList<KeyValuePair<Action, string>> actionList, CancellationTokenSource cancellationTokenSource)
         {
@@ -58,6 +65,7 @@ namespace Qualelio.Client.BatchProcess.Wpf.Services
         MessageBoxResult ShowMsgDialogQuestion(string message);
         MessageBoxResult ShowStartMsgQuestion(string processName);
         void ShowPublishSuccessMsg(string processName);
+        void ShowPublishWarningMsg(string processName);
     }
 
     public class MsgDialogService : IMsgDialogService
@@ -84,6 +92,12 @@ namespace Qualelio.Client.BatchProcess.Wpf.Services
         public MessageBoxResult ShowStartMsgQuestion(string processName)
         {
             return ShowMsgDialogQuestion(String.Format(_localizationService.GetText("app.msg.batch.process.start"), processName));
+        }
+
+        public void ShowPublishWarningMsg(string processName)
+        {
+            MessageBox.Show(String.Format(_localizationService.GetText("app.msg.batch.process.warning"), processName), Title,
+                MessageBoxButton.OK, MessageBoxImage.Warning);
         }
 
         public void ShowPublishSuccessMsg(string processName)

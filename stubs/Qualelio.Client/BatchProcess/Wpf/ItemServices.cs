@@ -15,17 +15,24 @@ namespace Qualelio.Client.BatchProcess.Wpf.Services
     public interface IDestPathService
     {
         ILibraryFolder RootDestFolder { get; set; }
+        ILibraryFolder RootDestFolderCopy { get; set; }
         string GetDestFolderPath();
+        string GetDestFolderPathForCopy();
         ILibraryFolder CreateDestFolder();
+        ILibraryFolder CreateDestFolder(ILibraryItem item);
+        ILibraryFolder CreateDestFolderForCopy();
+        void UpdateHierarchyRootDestFolder(IList<ILibraryItem> parentList);
     }
 
     public class DestPathService : IDestPathService
     {
         private readonly LibraryStore _libraryStore;
+        private readonly ICfgService _cfgService;
 
-        public DestPathService(LibraryStore libraryStore)
+        public DestPathService(LibraryStore libraryStore, ICfgService cfgService)
         {
             _libraryStore = libraryStore;
+            _cfgService = cfgService;
         }
 
         public ILibraryFolder RootDestFolder { get; set; }
@@ -39,6 +46,38 @@ namespace Qualelio.Client.BatchProcess.Wpf.Services
         {
             Directory.CreateDirectory(_libraryStore.ToLocalPath(RootDestFolder.ServerRelativePath));
             return (ILibraryFolder)_libraryStore.Get(RootDestFolder.ServerRelativePath);
+        }
+
+        public ILibraryFolder RootDestFolderCopy { get; set; }
+
+        public string GetDestFolderPathForCopy()
+        {
+            return RootDestFolderCopy?.ServerRelativePath ?? String.Empty;
+        }
+
+        // With no destination chosen, an item goes to its own folder.
+        public ILibraryFolder CreateDestFolder(ILibraryItem item)
+        {
+            return RootDestFolder != null ? CreateDestFolder() : (ILibraryFolder)_libraryStore.Get(LibraryStore.GetParentPath(item.ServerRelativePath));
+        }
+
+        public ILibraryFolder CreateDestFolderForCopy()
+        {
+            if (RootDestFolderCopy == null)
+            {
+                return null;
+            }
+            Directory.CreateDirectory(_libraryStore.ToLocalPath(RootDestFolderCopy.ServerRelativePath));
+            return (ILibraryFolder)_libraryStore.Get(RootDestFolderCopy.ServerRelativePath);
+        }
+
+        // The destination built from the hierarchy: the nearest parent of the hierarchy-root content type (client configuration).
+        public void UpdateHierarchyRootDestFolder(IList<ILibraryItem> parentList)
+        {
+            string hierarchyRoot = _cfgService.GetValueList("App.BatchPublishManager.Item.Parent.ContentType.HierarchyRoot").FirstOrDefault();
+            var folder = parentList.LastOrDefault(parent => String.Equals(parent.ContentType, hierarchyRoot, StringComparison.OrdinalIgnoreCase)) as ILibraryFolder;
+            RootDestFolder = folder;
+            RootDestFolderCopy = folder;
         }
     }
 
@@ -66,7 +105,7 @@ namespace Qualelio.Client.BatchProcess.Wpf.Services
 
         public string GetItem(ILibraryItem item, string localFolderPath, string name = null, bool isRecordLocalPath = true)
         {
-            string localPath = Path.Combine(localFolderPath, name ?? item.Name);
+            string localPath = Path.Combine(localFolderPath, String.IsNullOrEmpty(name) ? item.Name : name);
             Directory.CreateDirectory(localFolderPath);
             File.Copy(_libraryStore.ToLocalPath(item.ServerRelativePath), localPath, true);
             File.SetAttributes(localPath, FileAttributes.Normal);
@@ -116,6 +155,7 @@ namespace Qualelio.Client.BatchProcess.Wpf.Services
     {
         string GetStatus(LibraryItemStatus status, IList<BatchProcessPropertyValue> valueList);
         string GetPublishedStatus();
+        string GetDestFileStatusAccessDeniedText(string errorText);
     }
 
     public class ItemViewModelStatusTextService : IItemViewModelStatusTextService
@@ -139,6 +179,11 @@ namespace Qualelio.Client.BatchProcess.Wpf.Services
         public string GetPublishedStatus()
         {
             return GetStatus(LibraryItemStatus.Published, new List<BatchProcessPropertyValue>());
+        }
+
+        public string GetDestFileStatusAccessDeniedText(string errorText)
+        {
+            return String.Format(_localizationService.GetText("app.label.item.status.dest.file.access.denied"), errorText);
         }
     }
 }

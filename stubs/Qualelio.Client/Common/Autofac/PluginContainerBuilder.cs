@@ -17,11 +17,16 @@ namespace Qualelio.Client.Common.Autofac
         public static IContainer Build(Assembly pluginAssembly)
         {
             var builder = new ContainerBuilder();
+            Assembly frameworkAssembly = typeof(PluginContainerBuilder).Assembly;
+            List<Type> frameworkTypeList = GetLoadableTypes(frameworkAssembly)
+                .Where(type => IsComponent(type) && FrameworkSuffixList.Any(suffix => type.Name.EndsWith(suffix, StringComparison.Ordinal)))
+                .ToList();
+            List<Type> pluginTypeList = GetLoadableTypes(pluginAssembly).Where(IsComponent).ToList();
+            var usableTypeList = new HashSet<Type>(GetResolvableTypes(frameworkTypeList.Concat(pluginTypeList).ToList()));
 
-            foreach (Type type in GetLoadableTypes(typeof(PluginContainerBuilder).Assembly)
-                .Where(type => IsComponent(type) && FrameworkSuffixList.Any(suffix => type.Name.EndsWith(suffix, StringComparison.Ordinal))))
+            foreach (Type type in frameworkTypeList.Where(usableTypeList.Contains))
             {
-                TryRegister(() => builder.RegisterType(type).AsSelf().AsImplementedInterfaces().SingleInstance().PropertiesAutowired());
+                builder.RegisterType(type).AsSelf().AsImplementedInterfaces().SingleInstance().PropertiesAutowired();
             }
 
             builder.RegisterInstance(Locale.MessageList.ResourceManager);
@@ -30,16 +35,13 @@ namespace Qualelio.Client.Common.Autofac
                 builder.RegisterInstance(new ResourceManager(resourceName.Substring(0, resourceName.Length - ".resources".Length), pluginAssembly));
             }
 
-            foreach (Type type in GetLoadableTypes(pluginAssembly).Where(IsComponent))
+            foreach (Type type in pluginTypeList.Where(usableTypeList.Contains))
             {
-                TryRegister(() =>
+                var registration = builder.RegisterType(type).AsSelf().AsImplementedInterfaces().PropertiesAutowired();
+                if (typeof(ISingletonService).IsAssignableFrom(type))
                 {
-                    var registration = builder.RegisterType(type).AsSelf().AsImplementedInterfaces().PropertiesAutowired();
-                    if (typeof(ISingletonService).IsAssignableFrom(type))
-                    {
-                        registration.SingleInstance();
-                    }
-                });
+                    registration.SingleInstance();
+                }
             }
 
             IContainer container = builder.Build();
@@ -65,7 +67,7 @@ namespace Qualelio.Client.Common.Autofac
             {
                 return type.IsClass && !type.IsAbstract && !type.IsGenericTypeDefinition && !typeof(Exception).IsAssignableFrom(type)
                     && !type.IsDefined(typeof(System.Runtime.CompilerServices.CompilerGeneratedAttribute), false)
-                    && type.GetConstructors().Any();
+                    && type.GetConstructors().Any() && GetBaseTypes(type).Concat(type.GetInterfaces()).All(IsLoadable);
             }
             catch (Exception exception) when (exception is TypeLoadException || exception is System.IO.FileNotFoundException)
             {
@@ -73,15 +75,38 @@ namespace Qualelio.Client.Common.Autofac
             }
         }
 
-        private static void TryRegister(Action register)
+        private static bool IsLoadable(Type type)
         {
-            try
+            // Under Mono (no WPF) a type whose members mention a WPF type cannot be used: reading its signatures throws.
+            foreach (MethodInfo method in type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly))
             {
-                register();
+                GC.KeepAlive(method.ReturnType);
+                GC.KeepAlive(method.GetParameters().Select(parameter => parameter.ParameterType).ToList());
             }
-            catch (Exception exception) when (exception is TypeLoadException || exception is System.IO.FileNotFoundException)
+            return true;
+        }
+
+        private static IEnumerable<Type> GetBaseTypes(Type type)
+        {
+            for (Type baseType = type; baseType != null && baseType != typeof(object); baseType = baseType.BaseType)
             {
-                Util.LogHelper.Error(exception);
+                yield return baseType;
+            }
+        }
+
+        private static IEnumerable<Type> GetResolvableTypes(List<Type> typeList)
+        {
+            // Drop the classes whose constructors need a service that no usable class provides, until none is left to drop.
+            while (true)
+            {
+                var providedList = new HashSet<Type>(typeList.SelectMany(type => GetBaseTypes(type).Concat(type.GetInterfaces())));
+                List<Type> resolvableList = typeList.Where(type => type.GetConstructors().Any(constructor => constructor.GetParameters()
+                    .All(parameter => providedList.Contains(parameter.ParameterType) || parameter.ParameterType.IsGenericType))).ToList();
+                if (resolvableList.Count == typeList.Count)
+                {
+                    return typeList;
+                }
+                typeList = resolvableList;
             }
         }
     }

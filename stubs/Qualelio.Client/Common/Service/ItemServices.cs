@@ -31,6 +31,7 @@ namespace Qualelio.Client.Common.Service
     public interface IItemCalcFieldWebService
     {
         List<ICalcFieldValue> CalculateItemFieldValueList(string sitePath, Guid uniqueId, List<ICalcFieldValue> valueList);
+        void CalculateChildItemList(string sitePath, Guid folderUniqueId);
     }
 
     public class ItemCalcFieldWebService : IItemCalcFieldWebService
@@ -51,6 +52,30 @@ namespace Qualelio.Client.Common.Service
                 result.AddRange(item.FieldValueList.Select(field => (ICalcFieldValue)new CalcFieldValue(field.Key, field.Value)));
             }
             return result;
+        }
+
+        // The items below a folder take the folder's field values for the fields they have no value of.
+        public void CalculateChildItemList(string sitePath, Guid folderUniqueId)
+        {
+            ILibraryItem folder = _libraryStore.Get(folderUniqueId);
+            if (folder == null)
+            {
+                return;
+            }
+            foreach (ILibraryItem child in _libraryStore.GetChildList(folder))
+            {
+                _libraryStore.Update(child.ServerRelativePath, data =>
+                {
+                    foreach (var field in folder.FieldValueList.Where(field => !data.Fields.ContainsKey(field.Key)))
+                    {
+                        data.Fields[field.Key] = field.Value;
+                    }
+                });
+                if (child is ILibraryFolder)
+                {
+                    CalculateChildItemList(sitePath, child.UniqueId);
+                }
+            }
         }
     }
 

@@ -150,7 +150,12 @@ namespace Qualelio.Client.Common.Service
 
         public IList<ITargetAttr> GetFieldList(ILibraryItemId id)
         {
-            return GetItem(id).FieldValueList.Select(field => (ITargetAttr)new TargetAttr { Name = field.Key, Value = field.Value }).ToList();
+            // Live values come as named (lookup) values; SetFieldList stores their plain value, so they round-trip as strings.
+            return GetItem(id).FieldValueList.Select(field => (ITargetAttr)new TargetAttr
+            {
+                Name = field.Key,
+                Value = new TargetAttr { Name = field.Value, Value = field.Value }
+            }).ToList();
         }
 
         public void SetFieldList(ILibraryItemId id, List<ITargetAttr> fieldList)

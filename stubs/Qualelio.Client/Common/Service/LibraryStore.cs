@@ -93,14 +93,15 @@ namespace Qualelio.Client.Common.Service
                 .ToList();
         }
 
+        /// <summary>The folders above an item, below the library root, root side first.</summary>
         public IList<ILibraryItem> GetParentList(ILibraryItem item)
         {
             var list = new List<ILibraryItem>();
-            string path = Normalize(item.ServerRelativePath);
+            string path = GetParentPath(item.ServerRelativePath);
             while (path != "/")
             {
-                path = GetParentPath(path);
                 list.Insert(0, Get(path));
+                path = GetParentPath(path);
             }
             return list;
         }
@@ -132,6 +133,14 @@ namespace Qualelio.Client.Common.Service
                 string key = Normalize(serverRelativePath);
                 change(GetOrCreateData(metadata, key, Directory.Exists(ToLocalPath(key))));
                 SaveMetadata(metadata);
+            }
+        }
+
+        public IList<LibraryItemData> GetDataList()
+        {
+            lock (SyncRoot)
+            {
+                return LoadMetadata().Values.ToList();
             }
         }
 

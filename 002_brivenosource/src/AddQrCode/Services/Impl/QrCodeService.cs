@@ -125,7 +125,13 @@ namespace Qualelio.Client.BatchProcess.QrCode.Services.Impl
             CheckHelper.CheckNull(param, "param");
             CheckHelper.CheckNull(qrCode, "qrCode");
 
-            var result = iTextSharp.text.Image.GetInstance(qrCode, ImageFormat.Jpeg);
+            byte[] qrCodeBytes;
+            using (var stream = new MemoryStream())
+            {
+                qrCode.Save(stream, ImageFormat.Jpeg);
+                qrCodeBytes = stream.ToArray();
+            }
+            var result = iTextSharp.text.Image.GetInstance(qrCodeBytes);
             result.SetAbsolutePosition(x, y);
             return result;
         }

@@ -66,13 +66,13 @@ namespace Qualelio.Client.BatchProcess.QrCode.Services.Impl
 
             if (!IsItemListStatusValid(itemList))
             {
-                throw new BatchProcessManagerStartInvalidException(BatchProcessManagerStartInvalidException.Reason.DraftStatus);
+                throw new BatchProcessManagerStartInvalidException(BatchProcessManagerStartInvalidException.Reason.WrongStatus);
             }
         }
 
         private static bool IsItemListStatusValid(IReadOnlyList<LibraryItemViewModel> itemList)
         {
-            return itemList.All(item => item.Status == LibraryItemStatus.Read);
+            return itemList.All(item => item.Status == LibraryItemStatus.Ready);
         }
 
         public bool IsValidStatus(ILibraryItem item)

@@ -125,7 +125,7 @@ namespace Qualelio.Client.BatchProcess.Std.Services.Impl
                     ex => !string.Equals(ext, ex, StringComparison.OrdinalIgnoreCase)
                     ))
             {
-                throw new InvalidAddFromQualelioException(InvalidAddFromQualelioException.Reason.CheckValidExtension);
+                throw new InvalidAddFromQualelioException(InvalidAddFromQualelioException.Reason.UnsupportedExtension);
             }
         }
 

@@ -26,7 +26,7 @@ namespace Qualelio.Client.BatchProcess.Std.Services.Impl
             {
                 return LibraryItemStatus.InvalidStatusValue;
             }
-            return LibraryItemStatus.Available;
+            return LibraryItemStatus.Ready;
         }
     }
 }

@@ -80,7 +80,7 @@ namespace Qualelio.Client.BatchProcess.Std.Services.Impl
                                               model.LibraryItem.ServerRelativePath,
                                               itemViewModel2.LibraryItem.ServerRelativePath, comparisonType)))
             {
-                throw new InvalidAddFromQualelioException(InvalidAddFromQualelioException.Reason.ExistItem);
+                throw new InvalidAddFromQualelioException(InvalidAddFromQualelioException.Reason.DuplicateInTarget);
             }
         }
 

@@ -51,8 +51,8 @@ namespace Qualelio.Client.BatchProcess.Std.Services.Impl
             if (!string.IsNullOrWhiteSpace(destFileError))
             {
                 itemViewModel.Info = _itemViewModelStatusTextService.GetDestFileStatusAccessDeniedText(destFileError);
-                itemViewModel.Status = LibraryItemStatus.Default;
-                itemViewModel.LibraryItemStatus = _itemViewModelStatusTextService.GetStatus(LibraryItemStatus.Default, new List<BatchProcessPropertyValue>());
+                itemViewModel.Status = LibraryItemStatus.Ready;
+                itemViewModel.LibraryItemStatus = _itemViewModelStatusTextService.GetStatus(LibraryItemStatus.Ready, new List<BatchProcessPropertyValue>());
             }
         }
         
@@ -103,7 +103,7 @@ namespace Qualelio.Client.BatchProcess.Std.Services.Impl
         
         private static bool IsValidItem(LibraryItemViewModel item)
         {
-            return item.Status == LibraryItemStatus.Default;
+            return item.Status == LibraryItemStatus.Ready;
         }
         
         private void SetParentServerPath(LibraryItemViewModel itemViewModel)

@@ -90,7 +90,7 @@ namespace Qualelio.Client.BatchProcess.Std.Services.Impl
             fieldName = _cfgService.GetPublishNameSheetCopy();
             AddFieldNameToRequired(requiredFieldNameList, fieldName);
             
-            List<string> validExtensionList = _itemValidationService.CreateValidExtensionList();
+            IReadOnlyList<string> validExtensionList = _itemValidationService.CreateValidExtensionList();
             foreach (string extension in validExtensionList)
             {
                 fieldName = _cfgService.GetPublishNameFieldName(extension);

@@ -16,8 +16,8 @@ namespace Qualelio.Client.BatchProcess.Std.ViewModels
         private bool _isPublishEditableFormat = true;
         private bool _isPublishPdf = true;
 
-        private PublishTarget _publishTarget = PublishTarget.Library;
-        private PublishTarget _publishTargetCopy = PublishTarget.Library;
+        private PublishTarget _publishTarget = PublishTarget.Qualelio;
+        private PublishTarget _publishTargetCopy = PublishTarget.Qualelio;
 
         private bool _isStatusFieldEnabled;
         private string _windowTitle;
@@ -54,7 +54,7 @@ namespace Qualelio.Client.BatchProcess.Std.ViewModels
             get => _publishTarget;
             set
             {
-                if (SetValue(ref _publishTarget, value) && (value == PublishTarget.Disk))
+                if (SetValue(ref _publishTarget, value) && (value == PublishTarget.LocalDisk))
                     IsMergePdf = false;
             }
         }
@@ -64,7 +64,7 @@ namespace Qualelio.Client.BatchProcess.Std.ViewModels
             get => _publishTargetCopy;
             set
             {
-                if (SetValue(ref _publishTargetCopy, value) && (value == PublishTarget.Disk))
+                if (SetValue(ref _publishTargetCopy, value) && (value == PublishTarget.LocalDisk))
                     IsMergePdf = false;
             }
         }
@@ -93,9 +93,9 @@ namespace Qualelio.Client.BatchProcess.Std.ViewModels
             set => SetValue(ref _targetPathCopy, value);
         }
 
-        public bool IsPublishToDisk => PublishTarget == PublishTarget.Disk;
+        public bool IsPublishToDisk => PublishTarget == PublishTarget.LocalDisk;
 
-        public bool IsPublishToQualelio => PublishTarget == PublishTarget.Library;
+        public bool IsPublishToQualelio => PublishTarget == PublishTarget.Qualelio;
 
         [JsonProperty]
         public bool IsRenameMge

@@ -32,7 +32,7 @@ namespace Qualelio.Client.BatchProcess.QrCode.Commands {
             CheckHelper.CheckNull(viewModel, nameof(viewModel));
 
             string dataPath = SystemDialogHelper.ShowSelectFolderDialog(
-                _localizationService.GetText("app.plugin.batchMergePdf.header.local.storage.path")
+                _localizationService.GetText("app.plugin.batchQrCode.header.local.storage.path")
             );
 
             if (string.IsNullOrEmpty(dataPath)) {

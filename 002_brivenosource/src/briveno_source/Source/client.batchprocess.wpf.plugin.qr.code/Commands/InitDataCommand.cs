@@ -10,6 +10,7 @@ using Qualelio.Client.Common.UI.Action;
 using Qualelio.Client.Common.UI.Entity;
 using Qualelio.Client.Common.Util;
 using Qualelio.Client.Common.Wpf.Commands;
+using ICfgService = Qualelio.Client.BatchProcess.QrCode.Services.ICfgService;
 
 namespace Qualelio.Client.BatchProcess.QrCode.Commands {
     public class InitDataCommand:BaseCommand {

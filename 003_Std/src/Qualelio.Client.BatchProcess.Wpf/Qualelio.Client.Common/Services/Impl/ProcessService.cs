@@ -112,7 +112,7 @@ namespace Qualelio.Client.BatchProcess.Std.Services.Impl
 
             if (_cfgService.GetAsBool("App.BatchPublishManager.Item.Workflow.IsBeforePublishStatusEnabled", false))
             {
-                if (target == PublishTarget.ToQualelio)
+                if (target == PublishTarget.Qualelio)
                 {
                     actionList.Add(new KeyValuePair<System.Action, string>(() => _beforePublishSetField.Process(itemList, token), "publish.workflow.before"));
                 }
@@ -131,11 +131,11 @@ namespace Qualelio.Client.BatchProcess.Std.Services.Impl
                 actionList.Add(new KeyValuePair<System.Action, string>(() => _removeSourceService.Process(itemList, token), "publish.delete.temp"));
             }
 
-            if (target == PublishTarget.ToQualelio)
+            if (target == PublishTarget.Qualelio)
             {
                 AddPublishToQualelioActionList(actionList, itemList, token);
             }
-            else if (target == PublishTarget.ToDisk)
+            else if (target == PublishTarget.LocalDisk)
             {
                 AddPublishToDiskActionList(actionList, itemList, token);
             }
@@ -158,11 +158,11 @@ namespace Qualelio.Client.BatchProcess.Std.Services.Impl
             }
 
             var target = _processCfgService.Get("cfg.process.std.publish.target.copy", default(PublishTarget));
-            if (target == PublishTarget.ToQualelio)
+            if (target == PublishTarget.Qualelio)
             {
                 AddPublishCopyToQualelioActionList(actionList, itemList, token);
             }
-            else if (target == PublishTarget.ToDisk)
+            else if (target == PublishTarget.LocalDisk)
             {
                 AddPublishCopyToDiskActionList(actionList, itemList, token);
             }
@@ -252,7 +252,7 @@ namespace Qualelio.Client.BatchProcess.Std.Services.Impl
 
             if (_cfgService.GetAsBool("App.BatchPublishManager.Item.Workflow.IsBeforePublishStatusEnabled", false))
             {
-                if (target == PublishTarget.ToQualelio)
+                if (target == PublishTarget.Qualelio)
                 {
                     actionList.Add(new KeyValuePair<System.Action, string>(() => _beforePublishSetField.Rollback(itemList), "publish.itemList.rollback"));
                 }

@@ -58,7 +58,7 @@ namespace Qualelio.Client.BatchProcess.Std.Commands
             CheckHelper.CheckNull(viewModel, nameof(viewModel));
 
             viewModel.TargetPath = _destinationPathService.GetDestFolderPath();
-            viewModel.PublishTarget = Entities.PublishTarget.Local;
+            viewModel.PublishTarget = Entities.PublishTarget.Qualelio;
         }
     }
 }

@@ -10,6 +10,7 @@ using Qualelio.Client.Common.UI.Action;
 using Qualelio.Client.Common.UI.Entity;
 using Qualelio.Client.Common.Util;
 using Qualelio.Client.Common.Wpf.Commands;
+using ICfgService = Qualelio.Client.BatchProcess.Std.Services.ICfgService;
 
 namespace Qualelio.Client.BatchProcess.Std.Commands
 {

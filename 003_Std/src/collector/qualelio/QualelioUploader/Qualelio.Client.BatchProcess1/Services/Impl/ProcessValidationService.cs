@@ -130,12 +130,12 @@ namespace Qualelio.Client.BatchProcess.Std.Services.Impl
 
             if (itemList.Count == 0)
             {
-                throw new BatchProcessManagerStartInvalidException(BatchProcessManagerStartInvalidException.Reason.NotFoundPublishItem);
+                throw new BatchProcessManagerStartInvalidException(BatchProcessManagerStartInvalidException.Reason.NoLibraryItemInList);
             }
 
             if (!IsItemListStatusValid(itemList))
             {
-                throw new BatchProcessManagerStartInvalidException(BatchProcessManagerStartInvalidException.Reason.PublishItemChanged);
+                throw new BatchProcessManagerStartInvalidException(BatchProcessManagerStartInvalidException.Reason.WrongStatus);
             }
 
             if (!IsItemListModifyStateValid(viewModel))
@@ -205,7 +205,7 @@ namespace Qualelio.Client.BatchProcess.Std.Services.Impl
 
             foreach (var item in itemList)
             {
-                if (item.Status != LibraryItemStatus.Waiting)
+                if (item.Status != LibraryItemStatus.Ready)
                 {
                     if ((item.Status != LibraryItemStatus.UnknownError || !_cfgService.GetProcessItemInvalidExtension()))
                     {
