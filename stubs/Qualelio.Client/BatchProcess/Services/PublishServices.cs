@@ -74,13 +74,25 @@ namespace Qualelio.Client.BatchProcess.Services
 
     public class LibraryItemFinderService : ILibraryItemFinderService
     {
-        // The item named so (without extension); by part: the item with the longest name the given name starts with.
+        private readonly IBatchProcessItemLocalPathService _itemLocalPathService;
+
+        public LibraryItemFinderService(IBatchProcessItemLocalPathService itemLocalPathService)
+        {
+            _itemLocalPathService = itemLocalPathService;
+        }
+
+        // The item named so, or whose local file of the run is named so (without extension); by part: the item with the longest
+        // such name the given name starts with.
         public ILibraryItem FindItemByName(string name, IReadOnlyList<ILibraryItem> itemList, bool isFindByPart)
         {
-            return itemList.Where(item => isFindByPart
-                    ? name.StartsWith(Path.GetFileNameWithoutExtension(item.Name), StringComparison.OrdinalIgnoreCase)
-                    : String.Equals(name, Path.GetFileNameWithoutExtension(item.Name), StringComparison.OrdinalIgnoreCase))
-                .OrderByDescending(item => item.Name.Length)
+            return itemList.SelectMany(item => new[] { item.Name, _itemLocalPathService.Get(item) }
+                    .Where(itemName => itemName != null)
+                    .Select(itemName => new { Item = item, Name = Path.GetFileNameWithoutExtension(itemName) }))
+                .Where(pair => isFindByPart
+                    ? name.StartsWith(pair.Name, StringComparison.OrdinalIgnoreCase)
+                    : String.Equals(name, pair.Name, StringComparison.OrdinalIgnoreCase))
+                .OrderByDescending(pair => pair.Name.Length)
+                .Select(pair => pair.Item)
                 .FirstOrDefault();
         }
 

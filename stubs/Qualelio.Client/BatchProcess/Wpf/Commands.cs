@@ -18,16 +18,16 @@ namespace Qualelio.Client.BatchProcess.Wpf.Commands
 
     public class CancelExecuteCommand : BaseCommand
     {
-        private readonly ProgressActionService _progressActionService;
+        private readonly ProgressCancellationService _progressCancellationService;
 
-        public CancelExecuteCommand(ProgressActionService progressActionService)
+        public CancelExecuteCommand(ProgressCancellationService progressCancellationService)
         {
-            _progressActionService = progressActionService;
+            _progressCancellationService = progressCancellationService;
         }
 
         public override void Execute(object parameter)
         {
-            _progressActionService.Current?.Cancel();
+            _progressCancellationService.Current?.Cancel();
         }
     }
 

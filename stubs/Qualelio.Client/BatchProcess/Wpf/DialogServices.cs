@@ -20,13 +20,13 @@ namespace Qualelio.Client.BatchProcess.Wpf.Services
     public class ProgressActionService : IProgressActionService
     {
         private readonly ILocalizationService _localizationService;
+        private readonly ProgressCancellationService _progressCancellationService;
 
-        public ProgressActionService(ILocalizationService localizationService)
+        public ProgressActionService(ILocalizationService localizationService, ProgressCancellationService progressCancellationService)
         {
             _localizationService = localizationService;
+            _progressCancellationService = progressCancellationService;
         }
-
-        public CancellationTokenSource Current { get; private set; }
 
         // The rollback actions run all, with no cancel.
         public Task Rollback(Window parentWindow, IReadOnlyList<KeyValuePair<Action, string>> actionList)
@@ -36,7 +36,7 @@ namespace Qualelio.Client.BatchProcess.Wpf.Services
 
         public async Task Process(Window parentWindow, IReadOnlyList<KeyValuePair<Action, string>> actionList, CancellationTokenSource cancellationTokenSource)
         {
-            Current = cancellationTokenSource;
+            _progressCancellationService.Current = cancellationTokenSource;
             var window = new ProgressWindow(cancellationTokenSource) { Owner = parentWindow };
             window.Show();
             try
@@ -53,10 +53,15 @@ namespace Qualelio.Client.BatchProcess.Wpf.Services
             }
             finally
             {
-                Current = null;
+                _progressCancellationService.Current = null;
                 window.Close();
             }
         }
+    }
+
+    public class ProgressCancellationService
+    {
+        public CancellationTokenSource Current { get; set; }
     }
 
     public interface IMsgDialogService

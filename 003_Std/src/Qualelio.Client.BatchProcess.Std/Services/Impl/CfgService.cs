@@ -20,7 +20,7 @@ namespace Qualelio.Client.BatchProcess.Std.Services.Impl
 
         public string GetStatusValuePublished()
         {
-            var status = CommonCfgService.GetAsString("App.BatchPublishManager.Item.Status.Published", string.Empty);
+            var status = _overrideParamList.ContainsKey("App.BatchPublishManager.Item.Status.Published") ? Convert.ToString(_overrideParamList["App.BatchPublishManager.Item.Status.Published"]) : CommonCfgService.GetAsString("App.BatchPublishManager.Item.Status.Published", string.Empty);
             if (String.IsNullOrEmpty(status))
             {
                 return GetPublishedWorkflowStatusId();

@@ -31,6 +31,7 @@ namespace Qualelio.Client.BatchProcess.Std.Services.Impl
             LogHelper.Info(ToString());
 
             ProcessItemList(itemList, uploadedItemList, token);
+            _isCopy = false;
         }
         
         public void ProcessCopy(IList<ILibraryItem> itemList, IList<ILibraryItem> uploadedItemList, CancellationToken token)

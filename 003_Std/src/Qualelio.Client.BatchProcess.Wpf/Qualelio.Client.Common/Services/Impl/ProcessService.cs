@@ -88,6 +88,10 @@ namespace Qualelio.Client.BatchProcess.Std.Services.Impl
             CheckHelper.CheckNull(itemList, "itemList");
 
             InitLocalFolderRootSubFolder();
+            _uploadedFolderList.Clear();
+            _uploadedItemList.Clear();
+            _uploadedFolderListCopy.Clear();
+            _uploadedItemListCopy.Clear();
 
             _setLibraryItemFieldService.Init(true);
 
