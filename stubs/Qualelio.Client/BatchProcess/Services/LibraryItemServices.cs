@@ -135,7 +135,8 @@ namespace Qualelio.Client.BatchProcess.Services
 
         private void Write(ILibraryItem item, IList<ITargetAttr> fieldList, bool isKeepVersion)
         {
-            _libraryStore.Update(item.ServerRelativePath, data =>
+            // The item may have been renamed since the values were set: it is found by its id.
+            _libraryStore.Update((_libraryStore.Get(item.UniqueId) ?? item).ServerRelativePath, data =>
             {
                 foreach (ITargetAttr field in fieldList)
                 {

@@ -26,7 +26,7 @@ namespace Qualelio.Client.Common.Autofac
 
             foreach (Type type in frameworkTypeList.Where(usableTypeList.Contains))
             {
-                builder.RegisterType(type).AsSelf().AsImplementedInterfaces().SingleInstance().PropertiesAutowired();
+                builder.RegisterType(type).AsSelf().AsImplementedInterfaces().SingleInstance();
             }
 
             builder.RegisterInstance(Locale.MessageList.ResourceManager);

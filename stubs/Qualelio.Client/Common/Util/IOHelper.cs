@@ -87,10 +87,11 @@ namespace Qualelio.Client.Common.Util
             }
         }
 
-        public static string CreateRelativePath(string fromPath, string toPath)
+        // The path of the file at path as seen from the folder of the file at basePath (the reference the latter makes to it).
+        public static string CreateRelativePath(string path, string basePath)
         {
-            var fromUri = new Uri(AppendSeparator(Path.GetDirectoryName(Path.GetFullPath(fromPath))));
-            var toUri = new Uri(Path.GetFullPath(toPath));
+            var fromUri = new Uri(AppendSeparator(Path.GetDirectoryName(Path.GetFullPath(basePath))));
+            var toUri = new Uri(Path.GetFullPath(path));
             return Uri.UnescapeDataString(fromUri.MakeRelativeUri(toUri).ToString()).Replace('/', Path.DirectorySeparatorChar);
         }
 
