@@ -82,7 +82,7 @@ namespace Qualelio.Client.BatchProcess.Tests.Std
         }
 
         /// <summary>ProcessService.Process with its CreateActionList, one layer below the progress window.</summary>
-        private List<ILibraryItem> Publish(TestLibrary library, IList<ILibraryItem> itemList, bool isCopy = false)
+        private List<ILibraryItem> Publish(TestLibrary library, IList<ILibraryItem> itemList, bool isCopy = false, Action lastStep = null)
         {
             library.Resolve<IDestPathService>().RootDestFolder = library.Folder("/dest");
             library.Resolve<IDestPathService>().RootDestFolderCopy = library.Folder("/copy");
@@ -111,6 +111,7 @@ namespace Qualelio.Client.BatchProcess.Tests.Std
             setLibraryItemFieldService.Init(true);
             removeTempFileListService.Process();
             library.Resolve<IBeforePublishSetFieldService>().Process(itemList, token);
+            library.Resolve<ISyncAttrItemListService>().Process(itemList, token);
             library.Resolve<IGetItemListService>().Process(itemList, token);
             library.Resolve<IExternalAppItemListService>().Process(itemList, token);
             addItemListService.Process(itemList.ToList(), uploadedItemList, uploadedFolderList, token);
@@ -126,7 +127,7 @@ namespace Qualelio.Client.BatchProcess.Tests.Std
                 setItemListStatusService.ProcessCopy(itemList, uploadedItemListCopy, token);
             }
             setLibraryItemFieldService.Commit();
-            removeTempFileListService.Process();
+            (lastStep ?? removeTempFileListService.Process)();
             return uploadedItemList;
         }
 
@@ -140,11 +141,12 @@ namespace Qualelio.Client.BatchProcess.Tests.Std
         {
             using (var library = CreateLibrary())
             {
-                IList<ILibraryItem> itemList = CreateSourceList(library, "A.pdf", "C.docx");
+                IList<ILibraryItem> itemList = CreateSourceList(library, "A.pdf", "C.docx", "D.dwg");
 
                 Publish(library, itemList);
 
-                Assert.Equal(new[] { "Plan A.pdf", "Plan C.pdf" }, Directory.GetFiles(library.Store.ToLocalPath("/dest/PDF")).Select(Path.GetFileName).OrderBy(n => n));
+                Assert.Contains("ATTRIB Title=Plan D", File.ReadAllLines(library.Store.ToLocalPath("/src/D.dwg")));
+                Assert.Equal(new[] { "Plan A.pdf", "Plan C.pdf", "Plan D.pdf" }, Directory.GetFiles(library.Store.ToLocalPath("/dest/PDF")).Select(Path.GetFileName).OrderBy(n => n));
                 Assert.Equal(new[] { "C.docx" }, Directory.GetFiles(library.Store.ToLocalPath("/dest/DOC")).Select(Path.GetFileName));
                 IDictionary<string, string> fields = Fields(library, "/dest/PDF/Plan A.pdf");
                 Assert.Equal("Plan A", fields["Title"]);
@@ -174,6 +176,21 @@ namespace Qualelio.Client.BatchProcess.Tests.Std
                 IDictionary<string, string> fields = Fields(library, library.Store.ToServerRelativePath(copyPath));
                 Assert.Equal("9", fields["CopyStatus"]);
                 Assert.Equal("Civil", fields["Discipline"]);
+            }
+        }
+
+        [Fact]
+        public void Rollback_AfterFailingStep_RestoresBeforePublishStatus()
+        {
+            using (var library = CreateLibrary())
+            {
+                IList<ILibraryItem> itemList = CreateSourceList(library, "A.pdf");
+
+                // ExecuteCommand: a failing step -> ProcessService.Rollback (before-publish status enabled, target the library).
+                Assert.Throws<IOException>(() => Publish(library, itemList, false, () => throw new IOException("temp folder locked")));
+                library.Resolve<IBeforePublishSetFieldService>().Rollback(itemList);
+
+                Assert.Equal("3", Fields(library, "/src/A.pdf")["SourceStatus"]);
             }
         }
 

@@ -16,6 +16,7 @@ namespace Qualelio.Client.Common.Entity
             ContentType = contentType;
             ContentTypeId = contentTypeId;
             FieldValueList = new Dictionary<string, string>(fieldValueList, StringComparer.OrdinalIgnoreCase);
+            LoadedFieldValueList = new Dictionary<string, string>(fieldValueList, StringComparer.OrdinalIgnoreCase);
         }
 
         public string Name
@@ -34,6 +35,9 @@ namespace Qualelio.Client.Common.Entity
         public string ContentType { get; }
         public string ContentTypeId { get; }
         public IDictionary<string, string> FieldValueList { get; }
+
+        // The values the item had when it was read from the library (the client's field cache), whatever was set on it since.
+        public IDictionary<string, string> LoadedFieldValueList { get; }
 
         public string GetFieldValueByKey(string key)
         {

@@ -22,7 +22,7 @@ namespace Qualelio.Client.Common.Service
 
         public IList<ILibraryItemField> CreateList(ILibraryItem item)
         {
-            return item.FieldValueList.Select(field => (ILibraryItemField)new LibraryItemField(new LibraryField(field.Key), field.Value)).ToList();
+            return ((item as LibraryItem)?.LoadedFieldValueList ?? item.FieldValueList).Select(field => (ILibraryItemField)new LibraryItemField(new LibraryField(field.Key), field.Value)).ToList();
         }
 
         public ILibraryItemField FindField(IList<ILibraryItemField> fieldList, string fieldName)
