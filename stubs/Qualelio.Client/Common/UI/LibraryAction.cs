@@ -8,8 +8,7 @@ namespace Qualelio.Client.Common.UI.Control
 {
     public enum TreeSelectionMode
     {
-        Folder,
-        File
+        Folder
     }
 }
 
@@ -32,9 +31,7 @@ namespace Qualelio.Client.Common.UI.Action
         public object Get(bool isRootVisible, TreeSelectionMode selectionMode, string actionCode)
         {
             string rootPath = _libraryStore.GetRoot() == null ? null : _libraryStore.RootPath;
-            string path = selectionMode == TreeSelectionMode.Folder
-                ? SystemDialogHelper.ShowSelectFolderDialog(actionCode, rootPath)
-                : SystemDialogHelper.ShowOpenFileDialogAsSingle(actionCode, string.Empty, rootPath);
+            string path = SystemDialogHelper.ShowSelectFolderDialog(actionCode, rootPath);
             if (string.IsNullOrEmpty(path) || !Path.GetFullPath(path).StartsWith(rootPath, System.StringComparison.OrdinalIgnoreCase))
             {
                 return null;
