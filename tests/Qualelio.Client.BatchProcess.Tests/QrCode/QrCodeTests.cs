@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using iTextSharp.text.pdf;
+using Qualelio.Client.BatchProcess.QrCode;
 using Qualelio.Client.BatchProcess.QrCode.Commands;
 using Qualelio.Client.BatchProcess.QrCode.Services;
 using Qualelio.Client.BatchProcess.QrCode.ViewModels;
@@ -148,6 +149,18 @@ namespace Qualelio.Client.BatchProcess.Tests.QrCode
                 Assert.True(viewModel.IsRevisionFieldEnabled);
                 Assert.False(viewModel.IsAutoExecute);
                 Assert.False(File.Exists(argFilePath));
+            }
+        }
+
+        [Fact]
+        public void MainWindowTitle_NamesTheServer()
+        {
+            using (var library = CreateLibrary())
+            {
+                var viewModel = (PluginViewModel)new PluginAction().Execute(library.Container, "");
+                viewModel.InitLocalizedTextCommand.Execute(viewModel);
+
+                Assert.EndsWith(" - Qualelio への登録", viewModel.WindowTitle);
             }
         }
 

@@ -277,6 +277,19 @@ namespace Qualelio.Client.BatchProcess.Tests.Std
         }
 
         [Fact]
+        public void MainWindowShowsTheDesignerTexts()
+        {
+            using (TestLibrary library = CreateLibrary())
+            {
+                var viewModel = (PluginViewModel)new PluginAction().Execute(library.Container, "");
+                viewModel.InitLocalizedTextCommand.Execute(viewModel);
+
+                Assert.Equal("ファイル一括登録 - Qualelio への登録", viewModel.WindowTitle);
+                Assert.Equal("状態", viewModel.ProcessName);
+            }
+        }
+
+        [Fact]
         public void OptionsAreLoadedAndAppliedAndPublishOptionsRestored()
         {
             using (TestLibrary library = CreateLibrary(new Dictionary<string, string> { { "App.BatchPublishManager.Item.Publish.Std.CreateCopyEnabled", "true" } }))

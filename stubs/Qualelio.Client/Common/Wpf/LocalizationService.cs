@@ -55,7 +55,7 @@ namespace Qualelio.Client.Common.Wpf.Services
 
         public string CreateFormTitle(string actionCode)
         {
-            return _localizationService.GetText("app.title.common") + " - " + GetActionName(actionCode);
+            return _localizationService.GetText("app.title.common") + " - " + String.Format(GetActionName(actionCode), _localizationService.GetText("app.label.server.name"));
         }
 
         private string GetActionName(string actionCode)
