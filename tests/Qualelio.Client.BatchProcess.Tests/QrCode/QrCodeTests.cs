@@ -130,6 +130,27 @@ namespace Qualelio.Client.BatchProcess.Tests.QrCode
         }
 
         [Fact]
+        public void Execute_WritesNoNamelessFieldAndKeepsAnotherUsersCheckOut()
+        {
+            using (var library = CreateLibrary("Workflow.Item.Field.CheckboxQR", "", "Workflow.Item.Field.QRLink", ""))
+            {
+                var itemList = new List<ILibraryItem> { Pdf(library, "/Docs/a.pdf", 1, "B", "Approved"), Pdf(library, "/Docs/b.pdf", 1, "B", "Approved") };
+                library.Store.Update("/Docs/b.pdf", data => data.CheckedOutBy = "other");
+                int version = library.Store.GetData(itemList[1]).Version;
+
+                library.Resolve<ILocalStorageRootPathService>().InitLocalStorageRootSubFolderPath();
+                library.Resolve<IGetItemListService>().Process(itemList, CancellationToken.None);
+                library.Resolve<ISetQrCodeService>().Process(itemList, CancellationToken.None);
+                library.Resolve<IAddListItemService>().Process(itemList, CancellationToken.None);
+
+                Assert.Equal(new[] { "Revision", "Status" }, library.Store.GetData(itemList[0]).Fields.Keys.OrderBy(name => name));
+                Assert.Equal("Approved printed", library.Store.GetData(itemList[0]).Fields["Status"]);
+                Assert.Equal("other", library.Store.GetData(itemList[1]).CheckedOutBy);
+                Assert.Equal(version, library.Store.GetData(itemList[1]).Version);
+            }
+        }
+
+        [Fact]
         public void InitData_ListsArgumentFileItemsAndDeletesFile()
         {
             using (var library = CreateLibrary())

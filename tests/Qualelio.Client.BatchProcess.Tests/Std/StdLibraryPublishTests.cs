@@ -25,7 +25,7 @@ namespace Qualelio.Client.BatchProcess.Tests.Std
         // ProcessService is a single instance: the services it holds live as long as it (one per test here).
         private ISetItemListStatusService _setItemListStatusService;
 
-        private static Dictionary<string, string> CreateCfg(bool isCopy = false)
+        private static Dictionary<string, string> CreateCfg(bool isCopy, string publishNameSheet)
         {
             var cfg = new Dictionary<string, string>
             {
@@ -42,6 +42,10 @@ namespace Qualelio.Client.BatchProcess.Tests.Std
                 ["App.BatchPublishManager.Item.Workflow.IsSetPublishedStatusEnabled"] = "true",
                 ["App.BatchPublishManager.Item.Reference.IsAdd"] = "true"
             };
+            if (publishNameSheet != null)
+            {
+                cfg["App.BatchPublishManager.Item.Field.PublishName.Sheet"] = publishNameSheet;
+            }
             if (isCopy)
             {
                 cfg["Workflow.Item.Field.Status.Copy"] = "CopyStatus";
@@ -51,9 +55,9 @@ namespace Qualelio.Client.BatchProcess.Tests.Std
             return cfg;
         }
 
-        private static TestLibrary CreateLibrary(bool isCopy = false)
+        private static TestLibrary CreateLibrary(bool isCopy = false, string publishNameSheet = null)
         {
-            return new TestLibrary(typeof(Qualelio.Client.BatchProcess.Std.PluginAction).Assembly, CreateCfg(isCopy));
+            return new TestLibrary(typeof(Qualelio.Client.BatchProcess.Std.PluginAction).Assembly, CreateCfg(isCopy, publishNameSheet));
         }
 
         private static IList<ILibraryItem> CreateSourceList(TestLibrary library, params string[] nameList)
@@ -160,6 +164,27 @@ namespace Qualelio.Client.BatchProcess.Tests.Std
                 Assert.Equal("8", Fields(library, "/src/C.docx")["SourceStatus"]);
                 Assert.Contains("/dest", library.Store.GetData(library.Store.Get("/src/A.pdf")).ReferenceList);
                 Assert.Equal(new[] { "/dest/DOC/C.docx" }, library.Store.GetData(library.Store.Get("/dest/PDF/Plan C.pdf")).ReferenceList);
+            }
+        }
+
+        [Fact]
+        public void RenamedTargetCheckedOutByAnotherUser_IsSkippedAndMarkedOnItsRow()
+        {
+            using (var library = CreateLibrary(false, "Title"))
+            {
+                IList<ILibraryItem> itemList = CreateSourceList(library, "A.dwg", "B.pdf");
+                library.Pdf("/dest/PDF/Plan A.pdf", 1);
+                library.Store.Update("/dest/PDF/Plan A.pdf", data => data.CheckedOutBy = "other");
+
+                Publish(library, itemList);
+
+                Assert.Equal("7", Fields(library, "/dest/PDF/Plan B.pdf")["Status"]);
+                Assert.Equal("other", library.Store.GetData(library.Store.Get("/dest/PDF/Plan A.pdf")).CheckedOutBy);
+                var itemViewModelService = library.Resolve<ILibraryItemViewModelService>();
+                LibraryItemViewModel row = itemViewModelService.Create(itemList[0]);
+                itemViewModelService.SetPublished(row);
+                Assert.Equal(LibraryItemStatus.Ready, row.Status);
+                Assert.Contains("Plan A.pdf", row.Info);
             }
         }
 

@@ -25,6 +25,8 @@ namespace Qualelio.Client.BatchProcess.PdfMerge.Commands
 
         private readonly IProcessCfgService _processCfgService;
 
+        private readonly ILibraryItemViewModelService _itemViewModelService;
+
         /// <summary>
         /// 初期化
         /// </summary>
@@ -33,12 +35,14 @@ namespace Qualelio.Client.BatchProcess.PdfMerge.Commands
             IValidationService validationService,
             IMsgDialogService msgDialogService,
             IExceptionHandlerAggregatorService exceptionHandlerAggregatorService,
-            IProcessCfgService processCfgService)
+            IProcessCfgService processCfgService,
+            ILibraryItemViewModelService itemViewModelService)
         {
             _processService = processService;
             _validationService = validationService;
             _exceptionHandlerAggregatorService = exceptionHandlerAggregatorService;
             _processCfgService = processCfgService;
+            _itemViewModelService = itemViewModelService;
 
             _msgDialogService = msgDialogService;
         }
@@ -68,6 +72,8 @@ namespace Qualelio.Client.BatchProcess.PdfMerge.Commands
                 InitProcessCfg(viewModel);
                 await _processService.Process(parent, itemList);
                 _msgDialogService.ShowPublishSuccessMsg(viewModel.ProcessName);
+
+                UpdateItemList(viewModel);
             }
             catch (System.Exception e)
             {
@@ -84,6 +90,16 @@ namespace Qualelio.Client.BatchProcess.PdfMerge.Commands
             };
 
             _processCfgService.Init(opts);
+        }
+
+        private void UpdateItemList(PluginViewModel viewModel)
+        {
+            CheckHelper.CheckNull(viewModel, nameof(viewModel));
+
+            foreach (var item in viewModel.ItemList)
+            {
+                _itemViewModelService.SetPublished(item);
+            }
         }
 
         private IReadOnlyList<ILibraryItem> CreateActionArg(PluginViewModel viewModel)

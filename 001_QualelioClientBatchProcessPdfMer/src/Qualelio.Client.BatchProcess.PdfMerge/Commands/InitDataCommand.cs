@@ -108,12 +108,17 @@ namespace Qualelio.Client.BatchProcess.PdfMerge.Commands
 
             // 対象項目
             var itemList = _libraryItemLookupService.GetFullLibraryItemList(args.LibraryItemList);
-            _libraryItemListAddService.AddList(viewModel.ItemList, itemList);
+            try
+            {
+                _libraryItemListAddService.AddList(viewModel.ItemList, itemList);
+            }
+            finally
+            {
+                viewModel.IsPathSelectEnabled = !args.IsChildProcess;
 
-            viewModel.IsPathSelectEnabled = !args.IsChildProcess;
-
-            // 引数ファイルを削除
-            IOHelper.Delete(argFilePath);
+                // 引数ファイルを削除
+                IOHelper.Delete(argFilePath);
+            }
         }
 
         private void InitRequiredFieldList()

@@ -96,6 +96,10 @@ namespace Qualelio.Client.Common.Service
         {
             _libraryStore.Update(file.ServerRelativePath, data =>
             {
+                if (!String.IsNullOrEmpty(data.CheckedOutBy) && data.CheckedOutBy != _libraryStore.Settings.UserName)
+                {
+                    return;
+                }
                 data.CheckedOutBy = null;
                 data.Version++;
             });
@@ -162,7 +166,7 @@ namespace Qualelio.Client.Common.Service
         {
             _libraryStore.Update(GetItem(id).ServerRelativePath, data =>
             {
-                foreach (ITargetAttr field in fieldList)
+                foreach (ITargetAttr field in fieldList.Where(field => !String.IsNullOrEmpty(field.Name)))
                 {
                     data.Fields[field.Name] = SetLibraryItemFieldService.ToFieldValue(field.Value);
                 }

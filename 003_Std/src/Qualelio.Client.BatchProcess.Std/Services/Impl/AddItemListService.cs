@@ -429,7 +429,7 @@ namespace Qualelio.Client.BatchProcess.Std.Services.Impl
                 AddToUploadedItemList(localFileInfo);
             }
 
-            return localFileInfo;
+            return file == null ? null : localFileInfo;
         }
 
         /// <summary>
