@@ -1,5 +1,4 @@
 // Stand-in for the Qualelio client's shared message resources (Locale/MessageList.resx).
-using System.Globalization;
 using System.Resources;
 
 namespace Qualelio.Client.Locale
@@ -16,7 +15,5 @@ namespace Qualelio.Client.Locale
                     ?? (_resourceManager = new ResourceManager("Qualelio.Client.Locale.MessageList", typeof(MessageList).Assembly));
             }
         }
-
-        public static CultureInfo Culture { get; set; }
     }
 }

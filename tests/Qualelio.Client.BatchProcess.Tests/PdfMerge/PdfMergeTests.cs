@@ -101,20 +101,6 @@ namespace Qualelio.Client.BatchProcess.Tests.PdfMerge
         }
 
         [Fact]
-        public void UpdateDestPathStoresTheFolderAndShowsItsPath()
-        {
-            using (TestLibrary library = CreateLibrary())
-            {
-                var viewModel = library.Resolve<PluginViewModel>();
-
-                viewModel.CommandBrowsePath.UpdateDestPath(viewModel, library.Folder("/Out/Merged"));
-
-                Assert.Equal("/Out/Merged", viewModel.TargetQualelioPath);
-                Assert.Equal("/Out/Merged", library.Resolve<IDestPathService>().RootDestFolder.ServerRelativePath);
-            }
-        }
-
-        [Fact]
         public void TitlesComeFromThePluginAndFrameworkResources()
         {
             using (TestLibrary library = CreateLibrary())

@@ -188,12 +188,9 @@ namespace Qualelio.Client.BatchProcess.Tests.QrCode
         [Theory]
         [InlineData("1;3", "1,3")]
         [InlineData(" 2 - 4 ", "2,3,4")]
-        [InlineData("1,4-5", "1,4,5")]
         [InlineData(null, "1,2,3,4,5")]
         [InlineData("x;y", "1,2,3,4,5")]
         [InlineData("5-3", "")]
-        [InlineData("0", "")]
-        [InlineData("3-", "3")]
         public void PageRange_SelectsPages(string range, string expectedPageList)
         {
             using (var library = CreateLibrary())

@@ -2,9 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
 using System.Threading;
 using Qualelio.Client.BatchProcess.Entities;
 using Qualelio.Client.BatchProcess.Services;
+using Qualelio.Client.BatchProcess.Std.Commands;
 using Qualelio.Client.BatchProcess.Std.Services;
 using Qualelio.Client.BatchProcess.Std.ViewModels;
 using Qualelio.Client.BatchProcess.Wpf.Services;
@@ -86,7 +89,8 @@ namespace Qualelio.Client.BatchProcess.Tests.Std
         }
 
         /// <summary>ProcessService.Process with its CreateActionList, one layer below the progress window.</summary>
-        private List<ILibraryItem> Publish(TestLibrary library, IList<ILibraryItem> itemList, bool isCopy = false, Action lastStep = null)
+        private List<ILibraryItem> Publish(TestLibrary library, IList<ILibraryItem> itemList, bool isCopy = false, Action lastStep = null,
+            List<ILibraryFolder> uploadedFolderList = null)
         {
             library.Resolve<IDestPathService>().RootDestFolder = library.Folder("/dest");
             library.Resolve<IDestPathService>().RootDestFolderCopy = library.Folder("/copy");
@@ -101,7 +105,7 @@ namespace Qualelio.Client.BatchProcess.Tests.Std
             });
             var token = CancellationToken.None;
             var uploadedItemList = new List<ILibraryItem>();
-            var uploadedFolderList = new List<ILibraryFolder>();
+            uploadedFolderList = uploadedFolderList ?? new List<ILibraryFolder>();
             var uploadedItemListCopy = new List<ILibraryItem>();
             var localStorageRootPathService = library.Resolve<ILocalStorageRootPathService>();
             var setLibraryItemFieldService = library.Resolve<ISetLibraryItemFieldService>();
@@ -251,23 +255,26 @@ namespace Qualelio.Client.BatchProcess.Tests.Std
         }
 
         [Fact]
-        public void ChildProcessArgumentFile_ListsUploadedPdfsAndDestFolder_AndIsReadBack()
+        public void ChildProcessArgumentFile_ListsThePdfsOfTheUploadedPdfFoldersAndTheDestFolder()
         {
             using (var library = CreateLibrary())
             {
-                Publish(library, CreateSourceList(library, "A.pdf", "B.pdf"));
-                ILibraryFolder pdfFolder = library.Folder("/dest/PDF");
-                var loaderAction = library.Resolve<IBatchProcessLoaderAction>();
+                var uploadedFolderList = new List<ILibraryFolder>();
+                Publish(library, CreateSourceList(library, "A.pdf", "B.pdf", "C.docx"), false, null, uploadedFolderList);
+                // ExecuteCommand cannot be built under Mono (IProcessService and IMsgDialogService take WPF types): its child-process
+                // method reads only these two services.
+                object command = FormatterServices.GetUninitializedObject(typeof(ExecuteCommand));
+                typeof(ExecuteCommand).GetField("_cfgService", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(command, library.Resolve<StdCfgService>());
+                typeof(ExecuteCommand).GetField("_destinationPathService", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(command, library.Resolve<IDestPathService>());
 
-                // ExecuteCommand.CreateCommandArgForChildProcess: the PDFs of the uploaded "PDF" folders and the root destination.
-                var args = new BatchProcessCommandArgs { ProcessName = "Qualelio.Client.BatchProcess.PdfMerge", IsChildProcess = true };
-                args.LibraryItemList = library.Resolve<ILibraryService>().GetList(pdfFolder).Where(i => i.Name.EndsWith(".pdf")).ToList();
-                args.DestFolder = library.Resolve<IDestPathService>().RootDestFolder;
-                BatchProcessCommandArgs readArgs = loaderAction.ProcessCommandArgFile(loaderAction.CreateCommandArgFile(args));
+                var argFilePath = (string)typeof(ExecuteCommand).GetMethod("CreateCommandArgForChildProcess", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(command, new object[] { uploadedFolderList, "Qualelio.Client.BatchProcess.PdfMerge" });
+                BatchProcessCommandArgs args = library.Resolve<IBatchProcessLoaderAction>().ProcessCommandArgFile(argFilePath);
 
-                Assert.Equal("/dest", readArgs.DestFolder.ServerRelativePath);
-                Assert.Equal(new[] { "/dest/PDF/Plan A.pdf", "/dest/PDF/Plan B.pdf" },
-                    library.Resolve<ILibraryItemLookupService>().GetFullLibraryItemList(readArgs.LibraryItemList).Select(i => i.ServerRelativePath).OrderBy(p => p));
+                Assert.Equal("/dest", args.DestFolder.ServerRelativePath);
+                Assert.True(args.IsChildProcess);
+                Assert.Equal(new[] { "/dest/PDF/Plan A.pdf", "/dest/PDF/Plan B.pdf", "/dest/PDF/Plan C.pdf" },
+                    library.Resolve<ILibraryItemLookupService>().GetFullLibraryItemList(args.LibraryItemList).Select(i => i.ServerRelativePath).OrderBy(p => p));
             }
         }
     }

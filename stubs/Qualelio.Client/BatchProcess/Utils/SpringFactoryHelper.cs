@@ -43,12 +43,4 @@ namespace Qualelio.Client.BatchProcess.Utils
             return type;
         }
     }
-
-    public static class LibraryItemHelper
-    {
-        public static bool IsLibraryFolder(Qualelio.Client.Common.Entity.ILibraryItem item)
-        {
-            return item is Qualelio.Client.Common.Entity.ILibraryFolder;
-        }
-    }
 }

@@ -38,7 +38,6 @@ namespace Qualelio.Client.Common.Entity
 
     public interface ILibraryItemId : IItemId
     {
-        string SitePath { get; }
     }
 
     public interface ICalcFieldValue

@@ -95,13 +95,11 @@ namespace Qualelio.Client.Common.Entity
 
     public class LibraryItemId : ILibraryItemId
     {
-        public LibraryItemId(string sitePath, Guid uniqueId)
+        public LibraryItemId(Guid uniqueId)
         {
-            SitePath = sitePath;
             UniqueId = uniqueId;
         }
 
-        public string SitePath { get; }
         public Guid UniqueId { get; }
     }
 

@@ -14,19 +14,17 @@ namespace Qualelio.Client.Common.Entity
 
     public class NamedObject
     {
-        public NamedObject(string name, object value)
+        public NamedObject(object value)
         {
-            Name = name;
             Value = value;
         }
 
-        public string Name { get; }
         public object Value { get; }
 
         public static NamedObject Create(ITargetAttr targetAttr)
         {
             Util.CheckHelper.CheckNull(targetAttr, nameof(targetAttr));
-            return new NamedObject(targetAttr.Name, targetAttr.Value);
+            return new NamedObject(targetAttr.Value);
         }
     }
 }

@@ -17,12 +17,12 @@ namespace Qualelio.Client.Common.Service
     {
         public ILibraryItemId CreateByLibraryItem(ILibraryItem item)
         {
-            return new LibraryItemId(item.SitePath, item.UniqueId);
+            return new LibraryItemId(item.UniqueId);
         }
 
         public ILibraryItemId CreateItemIdByGuid(string sitePath, Guid uniqueId)
         {
-            return new LibraryItemId(sitePath, uniqueId);
+            return new LibraryItemId(uniqueId);
         }
     }
 

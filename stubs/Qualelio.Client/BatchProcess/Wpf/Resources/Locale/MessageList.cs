@@ -1,5 +1,4 @@
 // Stand-in for the Qualelio batch-process framework's WPF message resources (BatchProcess/Wpf/Resources/Locale/MessageList.resx).
-using System.Globalization;
 using System.Resources;
 
 namespace Qualelio.Client.BatchProcess.Wpf.Resources.Locale
@@ -16,7 +15,5 @@ namespace Qualelio.Client.BatchProcess.Wpf.Resources.Locale
                     ?? (_resourceManager = new ResourceManager("Qualelio.Client.BatchProcess.Wpf.Resources.Locale.MessageList", typeof(MessageList).Assembly));
             }
         }
-
-        public static CultureInfo Culture { get; set; }
     }
 }
