@@ -54,6 +54,7 @@ namespace Qualelio.Client.BatchProcess.Tests.Std
                 cfg["Workflow.Item.Field.Status.Copy"] = "CopyStatus";
                 cfg["App.BatchPublishManager.Item.Status.Published.Copy"] = "9";
                 cfg["App.BatchPublishManager.Item.Workflow.IsSetPublishedStatusEnabled.Copy"] = "true";
+                cfg["App.BatchPublishManager.Item.Reference.IsAdd.Copy"] = "true";
             }
             return cfg;
         }
@@ -132,6 +133,7 @@ namespace Qualelio.Client.BatchProcess.Tests.Std
             {
                 library.Resolve<ICopyItemListService>().Process(token);
                 addItemListService.ProcessCopy(itemList.ToList(), uploadedItemListCopy, new List<ILibraryFolder>(), token);
+                library.Resolve<IAddReferenceItemListService>().ProcessCopy(itemList, uploadedItemListCopy, token);
                 setItemListStatusService.ProcessCopy(itemList, uploadedItemListCopy, token);
             }
             setLibraryItemFieldService.Commit();
@@ -193,18 +195,20 @@ namespace Qualelio.Client.BatchProcess.Tests.Std
         }
 
         [Fact]
-        public void PublishCopyToLibrary_UploadsCopyWithCopyStatus()
+        public void PublishCopyToLibrary_UploadsCopyWithCopyStatusAndItsDwfReference()
         {
             using (var library = CreateLibrary(true))
             {
-                IList<ILibraryItem> itemList = CreateSourceList(library, "A.pdf");
+                IList<ILibraryItem> itemList = CreateSourceList(library, "A.pdf", "A.dwf");
 
                 Publish(library, itemList, true);
 
                 string copyPath = Directory.GetFiles(library.Store.ToLocalPath("/copy"), "*.pdf", SearchOption.AllDirectories).Single();
-                IDictionary<string, string> fields = Fields(library, library.Store.ToServerRelativePath(copyPath));
+                string copyServerPath = library.Store.ToServerRelativePath(copyPath);
+                IDictionary<string, string> fields = Fields(library, copyServerPath);
                 Assert.Equal("9", fields["CopyStatus"]);
                 Assert.Equal("Civil", fields["Discipline"]);
+                Assert.Equal(new[] { "/copy/DOC/A.dwf" }, library.Store.GetData(library.Store.Get(copyServerPath)).ReferenceList);
             }
         }
 
@@ -237,6 +241,23 @@ namespace Qualelio.Client.BatchProcess.Tests.Std
                 Assert.Equal("1", Fields(library, "/dest/PDF/Plan A.pdf")["Status"]);
                 Assert.Equal("7", Fields(library, "/dest/PDF/Plan B.pdf")["Status"]);
                 Assert.False(Fields(library, "/dest/PDF/Plan B.pdf").ContainsKey("CopyStatus"));
+                Assert.Equal("8", Fields(library, "/src/B.pdf")["SourceStatus"]);
+            }
+        }
+
+        [Fact]
+        public void SecondPublish_AfterCopyStatusFailedToParse_StillSetsSourceStatus()
+        {
+            using (var library = CreateLibrary(true))
+            {
+                ClientSettings settings = ClientSettings.Load();
+                settings.Cfg["App.BatchPublishManager.Item.Status.Published.Copy"] = "published";
+                settings.Save();
+                Assert.Throws<FormatException>(() => Publish(library, CreateSourceList(library, "A.pdf"), true));
+
+                Publish(library, CreateSourceList(library, "B.pdf"));
+
+                Assert.Equal("7", Fields(library, "/dest/PDF/Plan B.pdf")["Status"]);
                 Assert.Equal("8", Fields(library, "/src/B.pdf")["SourceStatus"]);
             }
         }

@@ -136,6 +136,42 @@ namespace Qualelio.Client.BatchProcess.Tests.Std
         }
 
         [Fact]
+        public void PublishToDiskWithoutEditableFilesKeepsAPdfWhoseExtensionIsUpperCase()
+        {
+            using (TestLibrary library = CreateLibrary())
+            {
+                var viewModel = library.Resolve<PluginViewModel>();
+                var scan = WithFields(library, library.Pdf("/P/A/scan.PDF", 1), "Number", "S-03", "Title", "Scan");
+                library.Resolve<ILibraryItemListAddService>().AddItemList(viewModel.ItemList, new List<ILibraryItem> { scan });
+                viewModel.IsPublishEditableFormat = false;
+                string diskPath = Path.Combine(library.HomePath, "Disk");
+
+                PublishToDisk(library, viewModel, diskPath);
+
+                Assert.Equal(new[] { "PDF/S-03_Scan.PDF" }, ListFiles(diskPath));
+            }
+        }
+
+        [Fact]
+        public void PublishToDiskOfAnItemWhoseFolderLeftTheHierarchyRootWritesItWithoutHierarchyFolders()
+        {
+            using (TestLibrary library = CreateLibrary(new Dictionary<string, string> { { "App.BatchPublishManager.Item.Parent.ContentType.HierarchyRoot", "Project" } }))
+            {
+                library.Folder("/Proj");
+                library.Store.Update("/Proj", data => data.ContentType = "Project");
+                var viewModel = library.Resolve<PluginViewModel>();
+                var spec = WithFields(library, library.Pdf("/Proj/A/spec.pdf", 1), "Number", "S-02", "Title", "Spec");
+                library.Resolve<ILibraryItemListAddService>().AddItemList(viewModel.ItemList, new List<ILibraryItem> { spec });
+                library.Store.Update("/Proj", data => data.ContentType = "Folder");
+                string diskPath = Path.Combine(library.HomePath, "Disk");
+
+                PublishToDisk(library, viewModel, diskPath);
+
+                Assert.Equal(new[] { "PDF/S-02_Spec.pdf" }, ListFiles(diskPath));
+            }
+        }
+
+        [Fact]
         public void SeparatePdfsOfTheSelectedLayoutsTakeTheSheetNames()
         {
             using (TestLibrary library = CreateLibrary(new Dictionary<string, string> { { "App.BatchPublishManager.Item.Field.PublishName.Sheet", "[Number]-[Sheet]" } }))

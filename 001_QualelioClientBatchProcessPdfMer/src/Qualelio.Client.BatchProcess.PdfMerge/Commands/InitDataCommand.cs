@@ -107,9 +107,9 @@ namespace Qualelio.Client.BatchProcess.PdfMerge.Commands
             }
 
             // 対象項目
-            var itemList = _libraryItemLookupService.GetFullLibraryItemList(args.LibraryItemList);
             try
             {
+                var itemList = _libraryItemLookupService.GetFullLibraryItemList(args.LibraryItemList);
                 _libraryItemListAddService.AddList(viewModel.ItemList, itemList);
             }
             finally

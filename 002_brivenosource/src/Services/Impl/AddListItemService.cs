@@ -159,6 +159,10 @@ namespace Qualelio.Client.BatchProcess.QrCode.Services.Impl
             CheckHelper.CheckNull(targetAttrList, nameof(targetAttrList));
 
             var name = _cfgService.GetQrLinkFieldStaticName();
+            if (string.IsNullOrEmpty(name))
+            {
+                return;
+            }
             var value = _qrCodeTextService.CreateQrCodeText(file);
             var targetAttr = TargetAttrService.NewTargetAttr();
             targetAttr.Name = name;
@@ -171,6 +175,10 @@ namespace Qualelio.Client.BatchProcess.QrCode.Services.Impl
             CheckHelper.CheckNull(targetAttrList, nameof(targetAttrList));
 
             var name = _cfgService.GetCheckBoxQrFieldStaticName();
+            if (string.IsNullOrEmpty(name))
+            {
+                return;
+            }
             var targetAttr = TargetAttrService.NewTargetAttr();
             targetAttr.Name = name;
             targetAttr.Value = true;

@@ -120,7 +120,7 @@ namespace Qualelio.Client.BatchProcess.Std.Services.Impl
             CheckHelper.CheckNull(itemList, "itemList");
 
             var sourceList = CreateSourceList(itemList, uploadedItemList);
-            var dwfList = CreateDwfList(itemList);
+            var dwfList = CreateDwfList(uploadedItemList);
 
             ProcessPdfItemList(uploadedItemList, token, sourceList, dwfList);
         }

@@ -39,7 +39,13 @@ namespace Qualelio.Client.BatchProcess.Std.ViewModels
         public bool IsInitialized
         {
             get => _isInitialized;
-            set => SetValue(ref _isInitialized, value);
+            set
+            {
+                if (SetValue(ref _isInitialized, value))
+                {
+                    OnPropertyChanged(nameof(IsSelected));
+                }
+            }
         }
         #endregion
     }

@@ -70,6 +70,7 @@ namespace Qualelio.Client.BatchProcess.Std.Services.Impl
             catch (Exception e)
             {
                 LogHelper.Error(e);
+                throw;
             }
         }
 

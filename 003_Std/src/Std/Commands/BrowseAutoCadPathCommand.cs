@@ -24,8 +24,7 @@ namespace Qualelio.Client.BatchProcess.Std.Commands
 
         private void ExecuteInternal(PluginOptionViewModel viewModel)
         {
-           _localizationService.GetText("app.plugin.batchStd.header.local.storage.path");
-            var path = SystemDialogHelper.ShowOpenFileDialogAsSingle(string.Empty, string.Empty, string.Empty);
+            var path = SystemDialogHelper.ShowOpenFileDialogAsSingle(_localizationService.GetText("app.label.options.autocad.path.group"), string.Empty, string.Empty);
             if (string.IsNullOrEmpty(path))
             {
                 return;

@@ -160,7 +160,7 @@ namespace Qualelio.Client.BatchProcess.Std.Commands
             var childProcess = new List<string>();
             if (!string.IsNullOrEmpty(childProcessList))
             {
-                childProcess.AddRange(childProcessList.Split(PARAM_SEPARATOR));
+                childProcess.AddRange(childProcessList.Split(PARAM_SEPARATOR).Select(p => p.Trim()).Where(p => p.Length > 0));
             }
             else if (viewModel.IsPublishToQualelio && viewModel.IsMergePdf)
             {

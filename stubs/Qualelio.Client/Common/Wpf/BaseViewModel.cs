@@ -18,8 +18,13 @@ namespace Qualelio.Client.Common.Wpf.ViewModels
                 return false;
             }
             field = value;
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            OnPropertyChanged(propertyName);
             return true;
+        }
+
+        protected void OnPropertyChanged([CallerMemberName] string propertyName = null)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
 
         protected bool SetValue<T>(ref T field, T value, Expression<Func<T>> property)

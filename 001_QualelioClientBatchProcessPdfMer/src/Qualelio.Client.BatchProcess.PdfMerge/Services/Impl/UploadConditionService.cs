@@ -61,7 +61,7 @@ namespace Qualelio.Client.BatchProcess.PdfMerge.Services.Impl
 
             foreach (var finfo in dinfo.GetFiles())
             {
-                result |= IsNewPdfFile(finfo.FullName, itemList);
+                result |= IsUploadFile(finfo.FullName, itemList);
             }
 
             return result;

@@ -50,12 +50,14 @@ namespace Qualelio.Client.BatchProcess.QrCode.Services.Impl
             CheckHelper.CheckNull(positionParam, "positionParam");
 
             var pageRange = _pageRangeService.Parse(qrCodePageRange);
-            var qrCode = CreateQrCode(qrCodeText, positionParam.Width, positionParam.Height);
-            var tempPdf = pdfPath + TmpQrCodeExtension;
+            using (var qrCode = CreateQrCode(qrCodeText, positionParam.Width, positionParam.Height))
+            {
+                var tempPdf = pdfPath + TmpQrCodeExtension;
 
-            Action<PdfListProcessServiceParam> action = (param) => Add(param, qrCode, positionParam, pageRange);
-            PdfListProcessService.Process(pdfPath, tempPdf, action);
-            return tempPdf;
+                Action<PdfListProcessServiceParam> action = (param) => Add(param, qrCode, positionParam, pageRange);
+                PdfListProcessService.Process(pdfPath, tempPdf, action);
+                return tempPdf;
+            }
         }
         #endregion
 
@@ -167,7 +169,10 @@ namespace Qualelio.Client.BatchProcess.QrCode.Services.Impl
             };
             qrCodeWriter.Options.Hints.Add(EncodeHintType.CHARACTER_SET, QrCodeCharacterSet);
 
-            return new Bitmap(qrCodeWriter.Write(qrCodeText));
+            using (var bitmap = qrCodeWriter.Write(qrCodeText))
+            {
+                return new Bitmap(bitmap);
+            }
         }
         #endregion
     }

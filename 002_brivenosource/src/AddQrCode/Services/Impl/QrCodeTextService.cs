@@ -80,7 +80,7 @@ namespace Qualelio.Client.BatchProcess.QrCode.Services.Impl
                 var revisionFieldValue = item.FieldValueList [revisionFieldStaticName];
                 if (!string.IsNullOrWhiteSpace(revisionFieldValue))
                 {
-                    url.AppendFormat(CultureInfo.InvariantCulture, ParamTemplate, ParamRevision, revisionFieldValue);
+                    url.AppendFormat(CultureInfo.InvariantCulture, ParamTemplate, ParamRevision, HttpUtility.UrlEncode(revisionFieldValue));
                 }
             }
         }

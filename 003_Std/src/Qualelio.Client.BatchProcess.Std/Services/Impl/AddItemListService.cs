@@ -138,13 +138,17 @@ namespace Qualelio.Client.BatchProcess.Std.Services.Impl
 
             string localPath = _localStorageRootPathService.Get();
 
-            ILibraryFolder rootFolder = _destPathService.CreateDestFolder(itemList[0]);
+            ILibraryFolder rootFolder;
 
             if (isCopy)
             {
                 localPath = _localStorageRootPathService.GetForCopy();
 
                 rootFolder = _destPathService.CreateDestFolderForCopy();
+            }
+            else
+            {
+                rootFolder = _destPathService.CreateDestFolder(itemList[0]);
             }
 
             Upload(itemList, localPath, rootFolder, token);

@@ -80,7 +80,7 @@ namespace Qualelio.Client.BatchProcess.Std.Services.Impl
         {
             CheckHelper.CheckNull(fileInfo, nameof(fileInfo));
             
-            if (!string.Equals(fileInfo.Extension, ".pdf"))
+            if (!string.Equals(fileInfo.Extension, ".pdf", System.StringComparison.OrdinalIgnoreCase))
             {
                 fileInfo.Delete();
             }

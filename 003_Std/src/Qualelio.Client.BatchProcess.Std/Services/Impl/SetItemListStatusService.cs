@@ -30,8 +30,14 @@ namespace Qualelio.Client.BatchProcess.Std.Services.Impl
             CheckHelper.CheckNull(uploadedItemList, nameof(uploadedItemList));
             LogHelper.Info(ToString());
 
-            ProcessItemList(itemList, uploadedItemList, token);
-            _isCopy = false;
+            try
+            {
+                ProcessItemList(itemList, uploadedItemList, token);
+            }
+            finally
+            {
+                _isCopy = false;
+            }
         }
         
         public void ProcessCopy(IList<ILibraryItem> itemList, IList<ILibraryItem> uploadedItemList, CancellationToken token)

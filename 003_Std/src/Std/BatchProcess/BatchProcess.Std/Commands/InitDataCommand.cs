@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using Qualelio.Client.BatchProcess.Std.Services;
 using Qualelio.Client.BatchProcess.Std.ViewModels;
 using Qualelio.Client.BatchProcess.Utils;
 using Qualelio.Client.BatchProcess.Wpf.Services;
+using Qualelio.Client.Common.Entity;
 using Qualelio.Client.Common.Service;
 using Qualelio.Client.Common.UI.Action;
 using Qualelio.Client.Common.UI.Entity;
@@ -119,10 +121,9 @@ namespace Qualelio.Client.BatchProcess.Std.Commands
                 _cfgService.SetOverrideParamValue("App.BatchPublishManager.Item.Publish.Std.ParamList", args.ParamList);
             }
 
-            var fullLibraryItemList = _libraryItemLookupService.GetFullLibraryItemList(args.LibraryItemList);
-
             try
             {
+                var fullLibraryItemList = _libraryItemLookupService.GetFullLibraryItemList(args?.LibraryItemList ?? new List<ILibraryItem>());
                 _libraryItemListAddService.AddItemList(viewModel.ItemList, fullLibraryItemList);
             }
             finally

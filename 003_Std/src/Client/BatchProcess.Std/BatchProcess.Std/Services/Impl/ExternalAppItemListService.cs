@@ -80,7 +80,7 @@ namespace Qualelio.Client.BatchProcess.Std.Services.Impl
 
             currentItem = ProcessItemList(viewModel, token, dwgItemList, currentItem);
 
-            if (dwgItemList.Count > 0)
+            if (dwgItemList.Count > 0 && !token.IsCancellationRequested)
             {
                 ProcessDwgList(viewModel, currentItem, dwgItemList);
             }

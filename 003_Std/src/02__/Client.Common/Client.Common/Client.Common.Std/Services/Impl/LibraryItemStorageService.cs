@@ -198,7 +198,11 @@ namespace Qualelio.Client.BatchProcess.Std.Services.Impl
 
             var parentList = _itemParentService.GetParentList(item);
 
-            var found = parentList.Last(p => string.Equals(p.ContentType, hierarchyRootType, System.StringComparison.OrdinalIgnoreCase));
+            var found = parentList.LastOrDefault(p => string.Equals(p.ContentType, hierarchyRootType, System.StringComparison.OrdinalIgnoreCase));
+            if (found == null)
+            {
+                return string.Empty;
+            }
             var foundIndex = parentList.IndexOf(found);
 
             var folderList = new StringBuilder();

@@ -89,6 +89,7 @@ namespace Qualelio.Client.BatchProcess.PdfMerge.Services.Impl
             catch (System.Exception exception)
             {
                 LogHelper.Error(exception);
+                throw;
             }
         }
 

@@ -130,7 +130,7 @@ namespace Qualelio.Client.BatchProcess.PdfMerge.Services.Impl
                 }
             }
 
-            return CreatePdfFilePathFromLocalFolderList(srcPdfPath, parentNameList);
+            return CreatePdfFilePathFromLocalFolderList(srcPdfPath, list);
         }
 
         private static string GetParentPath(string path)
