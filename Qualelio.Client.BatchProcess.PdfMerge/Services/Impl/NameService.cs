@@ -98,10 +98,10 @@ namespace Qualelio.Client.BatchProcess.PdfMerge.Services.Impl
             string fieldName = CfgService.GetAsString(@"App.BatchPublishManager.MergePdf.Item.Field", String.Empty);
             if (!String.IsNullOrEmpty(fieldName))
             {
-                string src = GetNameForMergedFileFromSrcParent(localPath, itemList, fieldName);
-                if (!String.IsNullOrEmpty(src))
+                string nameFromSrcParent = GetNameForMergedFileFromSrcParent(localPath, itemList, fieldName);
+                if (!String.IsNullOrEmpty(nameFromSrcParent))
                 {
-                    return src;
+                    return nameFromSrcParent;
                 }
 
                 return GetNameForMergedFileFromParentByFieldName(localPath, itemList, fieldName);
@@ -120,10 +120,10 @@ namespace Qualelio.Client.BatchProcess.PdfMerge.Services.Impl
             {
                 foreach (ILibraryItem parent in _itemParentService.GetParentList(item))
                 {
-                    var calcField = ItemCalcFieldService.CalculateItemFieldValueList(parent.SitePath, parent.UniqueId,
+                    var calcFieldList = ItemCalcFieldService.CalculateItemFieldValueList(parent.SitePath, parent.UniqueId,
                         new List<ICalcFieldValue>());
 
-                    string folderName = GetNameForMergedFile(localPath, calcField, fieldName);
+                    string folderName = GetNameForMergedFile(localPath, calcFieldList, fieldName);
                     if (!String.IsNullOrEmpty(folderName))
                     {
                         return folderName;
@@ -143,10 +143,10 @@ namespace Qualelio.Client.BatchProcess.PdfMerge.Services.Impl
 
             if (srcParent != null)
             {
-                var calcField = ItemCalcFieldService.CalculateItemFieldValueList(srcParent.SitePath, srcParent.UniqueId,
+                var calcFieldList = ItemCalcFieldService.CalculateItemFieldValueList(srcParent.SitePath, srcParent.UniqueId,
                     new List<ICalcFieldValue>());
 
-                return GetNameForMergedFile(localPath, calcField, fieldName);
+                return GetNameForMergedFile(localPath, calcFieldList, fieldName);
             }
 
             return String.Empty;
@@ -181,16 +181,16 @@ namespace Qualelio.Client.BatchProcess.PdfMerge.Services.Impl
             foreach (ILibraryItem item in itemList)
             {
                 IList<ILibraryItem> parentList = _itemParentService.GetParentList(item);
-                string dirName2 = new FileInfo(_itemLocalPathService.Get(item)).Directory.FullName;
+                string itemDirName = new FileInfo(_itemLocalPathService.Get(item)).Directory.FullName;
 
-                if (CompareHelper.Equals(dirName, dirName2))
+                if (CompareHelper.Equals(dirName, itemDirName))
                 {
                     return parentList[parentList.Count - 1] as ILibraryFolder;
                 }
 
-                string dirNamePar2 = new FileInfo(dirName2).Directory.FullName;
+                string itemParentDirName = new FileInfo(itemDirName).Directory.FullName;
 
-                if (CompareHelper.Equals(dirName, dirNamePar2))
+                if (CompareHelper.Equals(dirName, itemParentDirName))
                 {
                     return parentList[parentList.Count - 2] as ILibraryFolder;
                 }
