@@ -93,20 +93,20 @@ namespace Qualelio.Client.BatchProcess.PdfMerge.Services.Impl
             }
         }
 
-        protected void UploadFileList(IReadOnlyList<FileInfo> dirInfoList, ILibraryFolder parentFolder, IReadOnlyList<ILibraryItem> viewModel, CancellationToken token)
+        protected void UploadFileList(IReadOnlyList<FileInfo> fileInfoList, ILibraryFolder parentFolder, IReadOnlyList<ILibraryItem> itemList, CancellationToken token)
         {
-            foreach (var file in dirInfoList)
+            foreach (var file in fileInfoList)
             {
                 if (token.IsCancellationRequested)
                 {
                     return;
                 }
 
-                UploadFile(parentFolder, file.FullName, viewModel);
+                UploadFile(parentFolder, file.FullName, itemList);
             }
         }
 
-        protected void UploadDirectoryList(IReadOnlyList<DirectoryInfo> dirInfoList, ILibraryFolder parentFolder, IReadOnlyList<ILibraryItem> viewModel, CancellationToken token)
+        protected void UploadDirectoryList(IReadOnlyList<DirectoryInfo> dirInfoList, ILibraryFolder parentFolder, IReadOnlyList<ILibraryItem> itemList, CancellationToken token)
         {
             foreach (var folder in dirInfoList)
             {
@@ -114,47 +114,47 @@ namespace Qualelio.Client.BatchProcess.PdfMerge.Services.Impl
                 {
                     return;
                 }
-                UploadDirectory(parentFolder, folder.FullName, viewModel, token);
+                UploadDirectory(parentFolder, folder.FullName, itemList, token);
             }
         }
 
 
-        protected void UploadDirectory(ILibraryFolder parentFolder, string localPath, IReadOnlyList<ILibraryItem> viewModel, CancellationToken token)
+        protected void UploadDirectory(ILibraryFolder parentFolder, string localPath, IReadOnlyList<ILibraryItem> itemList, CancellationToken token)
         {
             CheckHelper.CheckNull(parentFolder, nameof(parentFolder));
             CheckHelper.CheckNull(localPath, nameof(localPath));
-            CheckHelper.CheckNull(viewModel, nameof(viewModel));
+            CheckHelper.CheckNull(itemList, nameof(itemList));
 
-            if (!IOHelper.IsExistNotHiddenDirectory(localPath) || !_uploadConditionService.IsUploadDirectory(localPath, viewModel))
+            if (!IOHelper.IsExistNotHiddenDirectory(localPath) || !_uploadConditionService.IsUploadDirectory(localPath, itemList))
             {
                 return;
             }
 
-            var folder = AddFolder(parentFolder, localPath, viewModel);
+            var folder = AddFolder(parentFolder, localPath, itemList);
 
             if (folder != null)
             {
-                UploadChildEntryList(localPath, viewModel, token, folder);
+                UploadChildEntryList(localPath, itemList, token, folder);
             }
         }
 
-        private void UploadChildEntryList(string localPath, IReadOnlyList<ILibraryItem> viewModel, CancellationToken token, ILibraryFolder folder)
+        private void UploadChildEntryList(string localPath, IReadOnlyList<ILibraryItem> itemList, CancellationToken token, ILibraryFolder folder)
         {
             CheckHelper.CheckNull(folder, nameof(folder));
             CheckHelper.CheckNull(localPath, nameof(localPath));
-            CheckHelper.CheckNull(viewModel, nameof(viewModel));
+            CheckHelper.CheckNull(itemList, nameof(itemList));
 
             var folderPath = new DirectoryInfo(localPath);
 
-            UploadDirectoryList(folderPath.GetDirectories(), folder, viewModel, token);
-            UploadFileList(folderPath.GetFiles(), folder, viewModel, token);
+            UploadDirectoryList(folderPath.GetDirectories(), folder, itemList, token);
+            UploadFileList(folderPath.GetFiles(), folder, itemList, token);
         }
 
-        private ILibraryFolder AddFolder(ILibraryFolder parentFolder, string localPath, IReadOnlyList<ILibraryItem> viewModel)
+        private ILibraryFolder AddFolder(ILibraryFolder parentFolder, string localPath, IReadOnlyList<ILibraryItem> itemList)
         {
             CheckHelper.CheckNull(parentFolder, nameof(parentFolder));
             CheckHelper.CheckNull(localPath, nameof(localPath));
-            CheckHelper.CheckNull(viewModel, nameof(viewModel));
+            CheckHelper.CheckNull(itemList, nameof(itemList));
 
             var folder = _addItemService.AddFolder(parentFolder, localPath, out var argumentException);
             if (folder != null)
@@ -174,18 +174,18 @@ namespace Qualelio.Client.BatchProcess.PdfMerge.Services.Impl
             _itemLocalPathService.Set(item, localPath);
         }
 
-        private void UploadFile(ILibraryFolder parentFolder, string localPath, IReadOnlyList<ILibraryItem> viewModel)
+        private void UploadFile(ILibraryFolder parentFolder, string localPath, IReadOnlyList<ILibraryItem> itemList)
         {
             CheckHelper.CheckNull(parentFolder, nameof(parentFolder));
             CheckHelper.CheckNull(localPath, nameof(localPath));
-            CheckHelper.CheckNull(viewModel, nameof(viewModel));
+            CheckHelper.CheckNull(itemList, nameof(itemList));
 
-            if (!_uploadConditionService.IsUploadFile(localPath, viewModel))
+            if (!_uploadConditionService.IsUploadFile(localPath, itemList))
             {
                 return;
             }
 
-            localPath = GetLocalPathNewName(localPath, viewModel);
+            localPath = GetLocalPathNewName(localPath, itemList);
 
             var file = _addItemService.AddFile(parentFolder, localPath);
             if (file != null)
@@ -194,12 +194,12 @@ namespace Qualelio.Client.BatchProcess.PdfMerge.Services.Impl
             }
         }
 
-        private string GetLocalPathNewName(string localPath, IReadOnlyList<ILibraryItem> viewModel)
+        private string GetLocalPathNewName(string localPath, IReadOnlyList<ILibraryItem> itemList)
         {
             CheckHelper.CheckNull(localPath, nameof(localPath));
-            CheckHelper.CheckNull(viewModel, nameof(viewModel));
+            CheckHelper.CheckNull(itemList, nameof(itemList));
 
-            var fileName = _nameService.TryGetNameForMergedFile(localPath, viewModel);
+            var fileName = _nameService.TryGetNameForMergedFile(localPath, itemList);
             if (!string.IsNullOrEmpty(fileName))
             {
                 localPath = IOHelper.Rename(localPath, fileName);
