@@ -118,19 +118,19 @@ namespace Qualelio.Client.BatchProcess.PdfMerge.Services.Impl
         {
             CheckHelper.CheckNull(srcPdfPath, nameof(srcPdfPath));
 
-            var parentNameList = IOHelper.CreateParentList(srcPdfPath, string.Empty);
+            var parentPathList = IOHelper.CreateParentList(srcPdfPath, string.Empty);
 
-            var list = new List<string>();
+            var parentNameList = new List<string>();
 
-            foreach (var parentName in parentNameList)
+            foreach (var parentPath in parentPathList)
             {
-                if (parentName.StartsWith(_localStoragePathService.Get(), System.StringComparison.OrdinalIgnoreCase))
+                if (parentPath.StartsWith(_localStoragePathService.Get(), System.StringComparison.OrdinalIgnoreCase))
                 {
-                    list.Add(Path.GetFileName(parentName));
+                    parentNameList.Add(Path.GetFileName(parentPath));
                 }
             }
 
-            return CreatePdfFilePathFromLocalFolderList(srcPdfPath, list);
+            return CreatePdfFilePathFromLocalFolderList(srcPdfPath, parentNameList);
         }
 
         private static string GetParentPath(string path)
