@@ -74,9 +74,9 @@ namespace Qualelio.Client.BatchProcess.PdfMerge.Services.Impl
 
             var result = false;
 
-            foreach (var dinfo2 in dinfo.GetDirectories())
+            foreach (var childDinfo in dinfo.GetDirectories())
             {
-                result |= IsUploadDirectory(dinfo2.FullName, itemList);
+                result |= IsUploadDirectory(childDinfo.FullName, itemList);
             }
 
             return result;
