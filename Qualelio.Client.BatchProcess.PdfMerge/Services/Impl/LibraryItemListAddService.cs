@@ -69,7 +69,7 @@ namespace Qualelio.Client.BatchProcess.PdfMerge.Services.Impl
 
             LibraryItemViewModel itemViewModel = this._itemViewModelService.Create(libraryItem);
 
-            if (!ItemListChangeHelper.Add(targetList, itemViewModel, (model, itemViewModel1) => string.Equals(model.LibraryItem.ServerRelativePath, itemViewModel1.LibraryItem.ServerRelativePath, StringComparison.OrdinalIgnoreCase)))
+            if (!ItemListChangeHelper.Add(targetList, itemViewModel, (listedItem, newItem) => string.Equals(listedItem.LibraryItem.ServerRelativePath, newItem.LibraryItem.ServerRelativePath, StringComparison.OrdinalIgnoreCase)))
             {
                 throw new InvalidAddFromQualelioException(InvalidAddFromQualelioException.Reason.DuplicateInTarget);
             }
