@@ -52,11 +52,11 @@ namespace Qualelio.Client.BatchProcess.PdfMerge.Services.Impl
         {
             CheckHelper.CheckNull(statusFieldName, "statusFieldName");
             Guid id;
-            object obj = Guid.TryParse(statusId, out id) ? (object) id : int.Parse(statusId);
+            object statusValue = Guid.TryParse(statusId, out id) ? (object) id : int.Parse(statusId);
 
             return new List<ITargetAttr>
             {
-                TargetAttrService.Create(statusFieldName, obj)
+                TargetAttrService.Create(statusFieldName, statusValue)
             };
         }
 
