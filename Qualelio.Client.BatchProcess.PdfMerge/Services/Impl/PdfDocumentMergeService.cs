@@ -19,7 +19,7 @@ namespace Qualelio.Client.BatchProcess.PdfMerge.Services.Impl
             {
                 using (var stream = File.Open(pathToSave, FileMode.Create, FileAccess.Write))
                 {
-                    InitMemoryStream(pathList, document, stream);
+                    MergeIntoStream(pathList, document, stream);
                 }
             }
             finally
@@ -28,7 +28,7 @@ namespace Qualelio.Client.BatchProcess.PdfMerge.Services.Impl
             }
         }
 
-        private static void InitMemoryStream(IList<string> pathList, Document document, Stream stream)
+        private static void MergeIntoStream(IList<string> pathList, Document document, Stream stream)
         {
             CheckHelper.CheckNull(pathList, nameof(pathList));
             CheckHelper.CheckNull(document, nameof(document));
