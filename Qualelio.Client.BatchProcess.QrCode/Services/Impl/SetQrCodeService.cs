@@ -36,13 +36,13 @@ namespace Qualelio.Client.BatchProcess.QrCode.Services.Impl
             ProcessItemList(itemList, token);
         }
 
-        private void ProcessItemList(IList<ILibraryItem> itemList, CancellationToken args)
+        private void ProcessItemList(IList<ILibraryItem> itemList, CancellationToken token)
         {
             CheckHelper.CheckNull(itemList, "itemList");
 
             foreach (var item in itemList)
             {
-                if (args.IsCancellationRequested)
+                if (token.IsCancellationRequested)
                 {
                     return;
                 }
