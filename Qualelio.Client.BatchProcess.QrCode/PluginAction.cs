@@ -8,10 +8,10 @@ namespace Qualelio.Client.BatchProcess.QrCode
    {
        public object Execute(ILifetimeScope lifetimeScope, string arg)
        {
-           var view =  lifetimeScope.Resolve<PluginViewModel>();
-           view.CommandLineArg = arg;
+           var viewModel =  lifetimeScope.Resolve<PluginViewModel>();
+           viewModel.CommandLineArg = arg;
 
-           return view;
+           return viewModel;
        }
    }
 }
