@@ -4,6 +4,6 @@ namespace Qualelio.Client.BatchProcess.QrCode.Services {
     public interface IPageRangeService {
         IList<int[]> Parse(string listRangeStr);
 
-        bool IsPageInRange(IList<int[]> listRange, int listNum);
+        bool IsPageInRange(IList<int[]> listRange, int pageNumber);
     }
 }

@@ -33,13 +33,13 @@ namespace Qualelio.Client.BatchProcess.QrCode.Services.Impl
         private Int32[] ParseRange(String rangeStr)
         {
             string[] listRangeMinMax = rangeStr.Split(RangeSeparator, StringSplitOptions.RemoveEmptyEntries);
-            Int32 val0, val1;
+            Int32 firstPage, lastPage;
             if (listRangeMinMax.Length == 1)
             {
                 String valStr = listRangeMinMax[0];
-                if (!String.IsNullOrWhiteSpace(valStr) && Int32.TryParse(valStr.Trim(), out val0))
+                if (!String.IsNullOrWhiteSpace(valStr) && Int32.TryParse(valStr.Trim(), out firstPage))
                 {
-                    return new Int32[] { val0, val0 };
+                    return new Int32[] { firstPage, firstPage };
                 }
             }
             if (listRangeMinMax.Length == 2)
@@ -48,24 +48,24 @@ namespace Qualelio.Client.BatchProcess.QrCode.Services.Impl
                 String valMax = listRangeMinMax[1];
                 if (!String.IsNullOrWhiteSpace(valMin)
                     && !String.IsNullOrWhiteSpace(valMax)
-                    && Int32.TryParse(valMin.Trim(), out val0)
-                     && Int32.TryParse(valMax.Trim(), out val1))
+                    && Int32.TryParse(valMin.Trim(), out firstPage)
+                     && Int32.TryParse(valMax.Trim(), out lastPage))
                 {
-                    return new Int32[] { val0, val1 };
+                    return new Int32[] { firstPage, lastPage };
                 }
             }
 
             return null;
         }
 
-        public Boolean IsPageInRange(IList<Int32[]> listRange, Int32 listNum)
+        public Boolean IsPageInRange(IList<Int32[]> listRange, Int32 pageNumber)
         {
             //means no list range
             if (listRange == null || listRange.Count == 0)
             {
                 return true;
             }
-            return listRange.Any(r => (listNum >= r[0]) && (listNum <= r[1]));
+            return listRange.Any(r => (pageNumber >= r[0]) && (pageNumber <= r[1]));
 
         }
     }
