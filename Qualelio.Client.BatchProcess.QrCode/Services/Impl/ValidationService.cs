@@ -110,7 +110,7 @@ namespace Qualelio.Client.BatchProcess.QrCode.Services.Impl
             CheckHelper.CheckNull(libraryFile, "libraryFile");
 
             var statusFieldName = GetStatusFieldName();
-            var itemId = LibraryItemIdService.CreateByLibraryItem((ILibraryItem)libraryFile);
+            var itemId = LibraryItemIdService.CreateByLibraryItem(libraryFile);
             var field = ItemExtService.GetFieldList(itemId).FirstOrDefault(f => string.Equals(f.Name, statusFieldName));
 
             if (field != null)
