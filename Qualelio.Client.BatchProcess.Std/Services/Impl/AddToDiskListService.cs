@@ -56,21 +56,21 @@ namespace Qualelio.Client.BatchProcess.Std.Services.Impl
         }
 
         private void ProcessAction(
-            IList<ILibraryItem> viewModel,
+            IList<ILibraryItem> itemList,
             bool isCopy,
             CancellationToken token)
         {
-            CheckHelper.CheckNull(viewModel, "viewModel");
+            CheckHelper.CheckNull(itemList, "itemList");
 
             var localFolderPath = GetLocalFolderPath(isCopy);
             var destPath = GetDestPath(isCopy);
-            Upload(viewModel, localFolderPath, destPath, token);
+            Upload(itemList, localFolderPath, destPath, token);
         }
 
-        private void Upload(IList<ILibraryItem> viewModel, string localFolderPath,
+        private void Upload(IList<ILibraryItem> itemList, string localFolderPath,
                             string destRootPath, CancellationToken token)
         {
-            CheckHelper.CheckNull(viewModel, "viewModel");
+            CheckHelper.CheckNull(itemList, "itemList");
             CheckHelper.CheckNull(localFolderPath, "localFolderPath");
             try
             {

@@ -69,43 +69,43 @@ namespace Qualelio.Client.BatchProcess.Std.Services.Impl
             }
         }
 
-        private void ProcessItemList(IList<ILibraryItem> viewModel, CancellationToken token)
+        private void ProcessItemList(IList<ILibraryItem> itemList, CancellationToken token)
         {
-            CheckHelper.CheckNull(viewModel, nameof(viewModel));
+            CheckHelper.CheckNull(itemList, nameof(itemList));
 
             var currentItem = 0;
-            DoUpdateProgressBar(viewModel.Count, currentItem);
+            DoUpdateProgressBar(itemList.Count, currentItem);
 
             var dwgItemList = new List<ILibraryItem>();
 
-            currentItem = ProcessItemList(viewModel, token, dwgItemList, currentItem);
+            currentItem = ProcessItemList(itemList, token, dwgItemList, currentItem);
 
             if (dwgItemList.Count > 0 && !token.IsCancellationRequested)
             {
-                ProcessDwgList(viewModel, currentItem, dwgItemList);
+                ProcessDwgList(itemList, currentItem, dwgItemList);
             }
         }
 
-        private int ProcessItemList(IList<ILibraryItem> viewModel, CancellationToken token, List<ILibraryItem> dwgItemList, int currentItem)
+        private int ProcessItemList(IList<ILibraryItem> itemList, CancellationToken token, List<ILibraryItem> dwgItemList, int currentItem)
         {
-            CheckHelper.CheckNull(viewModel, nameof(viewModel));
-            CheckHelper.CheckNull(viewModel, nameof(viewModel));
+            CheckHelper.CheckNull(itemList, nameof(itemList));
+            CheckHelper.CheckNull(itemList, nameof(itemList));
 
-            foreach (var libraryItem in viewModel)
+            foreach (var libraryItem in itemList)
             {
                 if (token.IsCancellationRequested)
                 {
                     return currentItem;
                 }
-                currentItem = ProcessItem(viewModel, libraryItem, dwgItemList, currentItem);
+                currentItem = ProcessItem(itemList, libraryItem, dwgItemList, currentItem);
             }
 
             return currentItem;
         }
 
-        private int ProcessItem(IList<ILibraryItem> viewModel, ILibraryItem libraryItem, List<ILibraryItem> dwgItemList, int currentItem)
+        private int ProcessItem(IList<ILibraryItem> itemList, ILibraryItem libraryItem, List<ILibraryItem> dwgItemList, int currentItem)
         {
-            CheckHelper.CheckNull(viewModel, nameof(viewModel));
+            CheckHelper.CheckNull(itemList, nameof(itemList));
             CheckHelper.CheckNull(libraryItem, nameof(libraryItem));
             CheckHelper.CheckNull(dwgItemList, nameof(dwgItemList));
 
@@ -124,7 +124,7 @@ namespace Qualelio.Client.BatchProcess.Std.Services.Impl
             {
                 ProcessOfficeItem(libraryItem, localPath);
 
-                DoUpdateProgressBar(viewModel.Count, ++currentItem);
+                DoUpdateProgressBar(itemList.Count, ++currentItem);
             }
 
             return currentItem;
@@ -157,20 +157,20 @@ namespace Qualelio.Client.BatchProcess.Std.Services.Impl
             return string.Equals(GetExtension(filePath), ".dwg", StringComparison.OrdinalIgnoreCase);
         }
 
-        private void ProcessDwgList(IList<ILibraryItem> viewModel, int currentItemIndex, List<ILibraryItem> dwgItemList)
+        private void ProcessDwgList(IList<ILibraryItem> itemList, int currentItemIndex, List<ILibraryItem> dwgItemList)
         {
-            CheckHelper.CheckNull(viewModel, nameof(viewModel));
+            CheckHelper.CheckNull(itemList, nameof(itemList));
             CheckHelper.CheckNull(dwgItemList, nameof(dwgItemList));
 
-            DoUpdateProgressBar(viewModel.Count, currentItemIndex + dwgItemList.Count / 2);
+            DoUpdateProgressBar(itemList.Count, currentItemIndex + dwgItemList.Count / 2);
 
             var autoCadParam = CreateAutoCadParam(dwgItemList);
 
             var localPathList = _cadService.Start(autoCadParam);
 
-            _renameFileSheetService.Process(localPathList, viewModel);
+            _renameFileSheetService.Process(localPathList, itemList);
 
-            DoUpdateProgressBar(viewModel.Count, currentItemIndex + dwgItemList.Count);
+            DoUpdateProgressBar(itemList.Count, currentItemIndex + dwgItemList.Count);
         }
 
         private AutoCadParam CreateAutoCadParam(List<ILibraryItem> dwgItemList)
