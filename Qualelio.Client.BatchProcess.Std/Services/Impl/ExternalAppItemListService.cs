@@ -89,7 +89,6 @@ namespace Qualelio.Client.BatchProcess.Std.Services.Impl
         private int ProcessItemList(IList<ILibraryItem> itemList, CancellationToken token, List<ILibraryItem> dwgItemList, int currentItem)
         {
             CheckHelper.CheckNull(itemList, nameof(itemList));
-            CheckHelper.CheckNull(itemList, nameof(itemList));
 
             foreach (var libraryItem in itemList)
             {
