@@ -194,9 +194,9 @@ namespace Qualelio.Client.BatchProcess.Std.Services.Impl
                     continue;
                 }
 
-                string relativeItemPath = _itemLocalPathService.Get(file);
+                string itemLocalPath = _itemLocalPathService.Get(file);
 
-                ILibraryItem sourceItem = _itemLocalPathService.Find(relativeItemPath);
+                ILibraryItem sourceItem = _itemLocalPathService.Find(itemLocalPath);
 
                 List<string> mapList = sourceItem != null ? _itemLocalPathService.GetReferenceRelativeList(sourceItem) : null;
 

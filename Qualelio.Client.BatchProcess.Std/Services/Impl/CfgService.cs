@@ -168,16 +168,16 @@ namespace Qualelio.Client.BatchProcess.Std.Services.Impl
 
         public string GetSourceStatusFieldName()
         {
-            var sourcetatus = CommonCfgService.GetAsString("Workflow.Item.Field.StatusSource", string.Empty);
+            var sourceStatusFieldName = CommonCfgService.GetAsString("Workflow.Item.Field.StatusSource", string.Empty);
 
-            if (string.IsNullOrEmpty(sourcetatus))
+            if (string.IsNullOrEmpty(sourceStatusFieldName))
             {
                 // Устанавливаем стандартное значение.
-                sourcetatus = CommonCfgService.GetAsString("Workflow.Item.Field.Status", string.Empty);
+                sourceStatusFieldName = CommonCfgService.GetAsString("Workflow.Item.Field.Status", string.Empty);
             }
 
 
-            return sourcetatus;
+            return sourceStatusFieldName;
         }
 
         public string GetPublishPdfFolderName()

@@ -76,9 +76,9 @@ namespace Qualelio.Client.BatchProcess.Std.Services.Impl
             var itemViewModel = _itemViewModelService.Create(libraryItem);
             const StringComparison comparisonType = StringComparison.OrdinalIgnoreCase;
             if (!ItemListChangeHelper.Add(targetList, itemViewModel,
-                                          (model, itemViewModel2) => string.Equals(
-                                              model.LibraryItem.ServerRelativePath,
-                                              itemViewModel2.LibraryItem.ServerRelativePath, comparisonType)))
+                                          (existing, added) => string.Equals(
+                                              existing.LibraryItem.ServerRelativePath,
+                                              added.LibraryItem.ServerRelativePath, comparisonType)))
             {
                 throw new InvalidAddFromQualelioException(InvalidAddFromQualelioException.Reason.DuplicateInTarget);
             }

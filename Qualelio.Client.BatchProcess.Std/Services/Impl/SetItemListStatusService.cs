@@ -114,18 +114,18 @@ namespace Qualelio.Client.BatchProcess.Std.Services.Impl
         {
             CheckHelper.CheckNull(statusFieldName, nameof(statusFieldName));
 
-            object v;
+            object value;
             
             if (System.Guid.TryParse(statusId, out var id))
             {
-                v = id;
+                value = id;
             }
             else
             {
-                v = int.Parse(statusId);
+                value = int.Parse(statusId);
             }
             
-            return new List<ITargetAttr> { TargetAttrService.Create(statusFieldName, v) };
+            return new List<ITargetAttr> { TargetAttrService.Create(statusFieldName, value) };
         }
 
         private static void AddToFieldList(IList<ITargetAttr> fieldList, string fieldName, string fieldValue)
@@ -134,18 +134,18 @@ namespace Qualelio.Client.BatchProcess.Std.Services.Impl
             CheckHelper.CheckNull(fieldName, nameof(fieldName));
             CheckHelper.CheckNull(fieldValue, nameof(fieldValue));
 
-            object v;
+            object value;
             
             if (System.Guid.TryParse(fieldValue, out var id))
             {
-                v = id;
+                value = id;
             }
             else
             {
-                v = int.Parse(fieldValue);
+                value = int.Parse(fieldValue);
             }
             
-            fieldList.Add(TargetAttrService.Create(fieldName, v));
+            fieldList.Add(TargetAttrService.Create(fieldName, value));
         }
 
         private string GetStatusFieldName()
