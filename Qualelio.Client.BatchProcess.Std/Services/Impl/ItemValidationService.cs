@@ -93,7 +93,7 @@ namespace Qualelio.Client.BatchProcess.Std.Services.Impl
             if (value is ITargetAttr)
             {
                 var targetAttrValue = (ITargetAttr) value;
-                var lookupId = ((object) targetAttrValue.Value)?.ToString();
+                var lookupId = targetAttrValue.Value?.ToString();
                 return statusValueList.Any(s => s.Equals(lookupId, StringComparison.OrdinalIgnoreCase));
             }
             return false;

@@ -153,7 +153,7 @@ namespace Qualelio.Client.BatchProcess.Std.Services.Impl
             CheckHelper.CheckNull(localPath, "localPath");
             CheckHelper.CheckNull(itemList, "itemList");
 
-            var name = Path.GetFileNameWithoutExtension((localPath));
+            var name = Path.GetFileNameWithoutExtension(localPath);
             return _libraryItemFinderService.FindItemByName(name, itemList, true);
         }
 
@@ -162,7 +162,7 @@ namespace Qualelio.Client.BatchProcess.Std.Services.Impl
             CheckHelper.CheckNull(localPath, "localPath");
             CheckHelper.CheckNull(itemList, "itemList");
 
-            var name = Path.GetFileNameWithoutExtension((localPath));
+            var name = Path.GetFileNameWithoutExtension(localPath);
             return _libraryItemFinderService.FindItemById(name, itemList, true);
         }
     }
