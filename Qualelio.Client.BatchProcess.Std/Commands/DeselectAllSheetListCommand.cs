@@ -27,9 +27,9 @@ namespace Qualelio.Client.BatchProcess.Std.Commands
 
         private void DeSelectSheetList(ObservableCollection<SheetViewModel> sheetList)
         {
-            foreach (var i in sheetList)
+            foreach (var sheet in sheetList)
             {
-                i.IsSelected = false;
+                sheet.IsSelected = false;
             }
         }
     }

@@ -27,9 +27,9 @@ namespace Qualelio.Client.BatchProcess.Std.Commands
 
         private void SelectSheetList(ObservableCollection<SheetViewModel> sheetList)
         {
-            foreach (var i in sheetList)
+            foreach (var sheet in sheetList)
             {
-                i.IsSelected = true;
+                sheet.IsSelected = true;
             }
         }
     }
