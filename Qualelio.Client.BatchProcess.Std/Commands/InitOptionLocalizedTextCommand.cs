@@ -48,9 +48,7 @@ namespace Qualelio.Client.BatchProcess.Std.Commands
             CheckHelper.CheckNull(actionCode, nameof(actionCode));
 
             var actionNameCode = BaseActionTextHelper.CreateActionNameTextCode(actionCode);
-            var actionNameText = _localizationService.GetText(actionNameCode);
-
-            return actionNameText;
+            return _localizationService.GetText(actionNameCode);
         }
     }
 }
