@@ -208,9 +208,9 @@ namespace Qualelio.Client.BatchProcess.Std.Services.Impl
             var folderList = new StringBuilder();
             for (int i = foundIndex + 1; i < parentList.Count; i++)
             {
-                var p = parentList[i];
+                var parent = parentList[i];
 
-                var folderName = string.IsNullOrEmpty(PublishFieldName) ? p.Name : _nameService.GetItemName(p, PublishFieldName);
+                var folderName = string.IsNullOrEmpty(PublishFieldName) ? parent.Name : _nameService.GetItemName(parent, PublishFieldName);
                 folderList.Append(folderName).Append("/");
             }
             return folderList.ToString();

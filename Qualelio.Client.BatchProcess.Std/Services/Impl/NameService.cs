@@ -105,11 +105,11 @@ namespace Qualelio.Client.BatchProcess.Std.Services.Impl
             if (!string.IsNullOrEmpty(fieldName))
             {
                 List<string> fieldNameList = CreateFieldNameListFromTemplate(fieldName);
-                foreach (string f in fieldNameList)
+                foreach (string name in fieldNameList)
                 {
-                    if (!requiredFieldNameList.Contains(f))
+                    if (!requiredFieldNameList.Contains(name))
                     {
-                        requiredFieldNameList.Add(f);
+                        requiredFieldNameList.Add(name);
                     }
                 }
             }
